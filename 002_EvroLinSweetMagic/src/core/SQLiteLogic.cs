@@ -379,7 +379,7 @@ namespace EvroLin.SweetMagic.core
 					//トライアルの期間を計算します。
 					evrolin.shareware.CodeLogic codeLogic = new evrolin.shareware.CodeLogic();
 					DateTime? trialDate = codeLogic.getTrialDate(optionInfo.trialCode, optionInfo.trialParam);
-					optionInfo.trialDate = trialDate;
+					optionInfo.trialDate = trialDate ?? DateTime.MinValue;
 
 				}
 

@@ -5,7 +5,6 @@ using System.Data.SQLite;
 
 using EvroLin.SweetMagic.rakuten.data;
 using EvroLin.SweetMagic.utils;
-using EvroLin.SweetMagic.logger;
 using EvroLin.SweetMagic.data;
 
 namespace EvroLin.SweetMagic.core

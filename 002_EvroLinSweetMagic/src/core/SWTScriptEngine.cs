@@ -132,7 +132,7 @@ namespace EvroLin.SweetMagic.core
             int iPos;
             SWTParamElement paramElement = null;
             SWTParamToken paramToken = null;
-            SWTParamToken prevToken = null;
+            SWTToken prevToken = null;
             SWTFunctionToken funcToken = null;
             String methodName = null;
             SWTParamToken propParamToken = null;
@@ -353,52 +353,39 @@ namespace EvroLin.SweetMagic.core
                                 //ツリーの置き換え
                                 if (previousOpToken != null)
                                 {
-                                    if (previousOpToken.leftToken == null)
+                                    if (previousOpToken.rightToken == null)
                                     {
                                         throw new SweetMagicException("文法エラー：オペレータの使い方が不正です。");
                                     }
-                                    // Operators that follow each other are normally chained to the
-                                    // right, so "a - b - c" is built as a - (b - c). Only after *,
-                                    // / or % followed by + or - is the product moved into the left
-                                    // side of the new operator, so that "a * b + c" computes (a *
-                                    // b) + c.
-                                    switch (previousOpToken.tokenType)
+                                    // The last operand is the right side of the previous operator. A
+                                    // tighter operator takes that operand as its left side; otherwise
+                                    // it climbs the right edge of the tree while the operators there
+                                    // bind at least as tightly and takes that subtree as its left
+                                    // side, so "a - b - c" is (a - b) - c and "a * b + c" is (a * b) + c.
+                                    SWTOperateToken target = previousOpToken;
+                                    if (getPriority(target.tokenType) < getPriority(operateToken.tokenType))
                                     {
-                                        case SWTTokenType.multiply:
-                                        case SWTTokenType.div:
-                                        case SWTTokenType.mod:
-                                            //前回の演算子(previousOpToken.tokenName)が「*」「/」「％」の場合
-                                            if (operateToken.tokenType == SWTTokenType.plus || operateToken.tokenType == SWTTokenType.minus)
-                                            {
-                                                //今回の演算子(operateToken.tokenName)が「+」「-」の場合の場合
-                                                previousOpToken.rightToken = operateToken.leftToken;
-                                                operateToken.leftToken = previousOpToken;
-
-                                                // When the product has no parent, the new + or -
-                                                // becomes the root of the range. Its parentToken is
-                                                // set to the old product here, not to the range, so
-                                                // parent links are not a strict tree.
-                                                if (previousOpToken.parentToken != null)
-                                                {
-                                                    operateToken.parentToken = previousOpToken.parentToken;
-                                                    previousOpToken.parentToken = operateToken;
-                                                }
-                                                else
-                                                {
-                                                    rangeToken.startToken = operateToken;
-                                                    operateToken.parentToken = previousOpToken;
-                                                }
-                                            }
-                                            else
-                                            {
-                                                previousOpToken.rightToken = operateToken;
-                                                operateToken.parentToken = previousOpToken;
-                                            }
-                                            break;
-                                        default:
-                                            previousOpToken.rightToken = operateToken;
-                                            operateToken.parentToken = previousOpToken;
-                                            break;
+                                        operateToken.leftToken = target.rightToken;
+                                        target.rightToken = operateToken;
+                                        operateToken.parentToken = target;
+                                    }
+                                    else
+                                    {
+                                        while (target != rangeToken.startToken && getPriority(target.parentToken.tokenType) >= getPriority(operateToken.tokenType))
+                                        {
+                                            target = target.parentToken;
+                                        }
+                                        if (target == rangeToken.startToken)
+                                        {
+                                            rangeToken.startToken = operateToken;
+                                        }
+                                        else
+                                        {
+                                            target.parentToken.rightToken = operateToken;
+                                        }
+                                        operateToken.parentToken = target.parentToken;
+                                        operateToken.leftToken = target;
+                                        target.parentToken = operateToken;
                                     }
                                 }
 
@@ -453,7 +440,11 @@ namespace EvroLin.SweetMagic.core
                                     {
                                         previousOpToken.rightToken = funcRangeToken;
                                     }
-                                    previousOpToken = funcRangeToken;
+                                    else
+                                    {
+                                        prevToken = funcRangeToken;
+                                        rangeToken.startToken = funcRangeToken;
+                                    }
                                     compile(funcScript, funcRangeToken);
                                 }
                                 // iPos is the index of the closing bracket in script, so the rest
@@ -510,7 +501,7 @@ namespace EvroLin.SweetMagic.core
                                     {
                                         throw new SweetMagicException("文法エラー：" + tokenPos.tokenName);
                                     }
-                                    if (paramToken.paramElement == null && paramToken.paramElement.memberInfo == null)
+                                    if (paramToken.paramElement == null || paramToken.paramElement.memberInfo == null)
                                     {
                                         throw new SweetMagicException("この変数のプロパティは参照できません。 (" + stToken + ")");
                                     }
@@ -703,8 +694,7 @@ namespace EvroLin.SweetMagic.core
                 {
                     //テンプレート型の引数に対する処理
                     paramValue = paramToken.paramElement.paramValue;
-                    // An array index is applied first. If a property chain is also present, it is
-                    // read from the raw variable value, and the indexed result is overwritten.
+                    // An array index and a property chain are not found on the same token.
                     if (paramToken.arrayElementToken != null)
                     {
                         if (paramValue == null)
@@ -714,7 +704,7 @@ namespace EvroLin.SweetMagic.core
                         rsVariant = new SWVariant(paramValue, paramValue.GetType());
                         rsVariant = getArrayElementValue(paramToken, rsVariant);
                     }
-                    if (paramToken.propertyToken != null)
+                    else if (paramToken.propertyToken != null)
                     {
                         rsVariant = getPropertyValue(paramToken.propertyToken, paramValue);
                     }
@@ -892,7 +882,14 @@ namespace EvroLin.SweetMagic.core
         private SWVariant runToken(SWTToken token)
         {
             SWVariant operateValue = null;
-            if (token is SWTOperateToken)
+            // SWTRangeToken derives from SWTOperateToken, so it is tested first.
+            if (token is SWTRangeToken)
+            {
+                //再帰実行
+                SWTRangeToken rangeToken = token as SWTRangeToken;
+                operateValue = runRangeToken(rangeToken);
+            }
+            else if (token is SWTOperateToken)
             {
                 //演算子の処理
                 SWTOperateToken operateToken = token as SWTOperateToken;
@@ -909,12 +906,6 @@ namespace EvroLin.SweetMagic.core
                 //関数の処理
                 SWTFunctionToken funcToken = token as SWTFunctionToken;
                 operateValue = runFunctionToken(funcToken);
-            }
-            else if (token is SWTRangeToken)
-            {
-                //再帰実行
-                SWTRangeToken rangeToken = token as SWTRangeToken;
-                operateValue = runRangeToken(rangeToken);
             }
             return operateValue;
         }
@@ -1094,6 +1085,36 @@ namespace EvroLin.SweetMagic.core
                     break;
             }
             return tType;
+        }
+        /// <summary>
+        /// 演算子の優先順位を取得します。値が大きいほど先に計算されます。
+        /// </summary>
+        /// <param name="tokenType"></param>
+        /// <returns></returns>
+        private int getPriority(SWTTokenType tokenType)
+        {
+            switch (tokenType)
+            {
+                case SWTTokenType.multiply:
+                case SWTTokenType.div:
+                case SWTTokenType.mod:
+                    return 5;
+                case SWTTokenType.plus:
+                case SWTTokenType.minus:
+                    return 4;
+                case SWTTokenType.greater:
+                case SWTTokenType.greaterequal:
+                case SWTTokenType.less:
+                case SWTTokenType.lessequal:
+                    return 3;
+                case SWTTokenType.equal:
+                case SWTTokenType.notequal:
+                    return 2;
+                case SWTTokenType.and:
+                    return 1;
+                default:
+                    return 0;
+            }
         }
         /// <summary>
         /// 変数名から変数を取得します。

@@ -101,12 +101,10 @@ namespace EvroLin.SweetMagic.core
                 }
             }
 
-            // The loop stops when the argument owning the first member runs past its row count.
-            // This only ends after the full product if that argument sits at index 0, because only
-            // index 0 is stepped past its last row.
-            int mainIndex = csvDefine.args.IndexOf(csvArgList[0]);
-            SweetMagicSearchResult result = searchResultList[mainIndex];
-            while (indexList[mainIndex] < getResultDataCount(result))
+            // The loop stops when index 0, the only index stepped past its last row, runs past its
+            // row count.
+            SweetMagicSearchResult result = searchResultList[0];
+            while (indexList[0] < getResultDataCount(result))
             {
                 // Takes one row from every search result at the current indices. Each result must
                 // hold at least one row, otherwise indexing it throws.
@@ -117,13 +115,13 @@ namespace EvroLin.SweetMagic.core
                     {
                         case SweetMagicQueryType.amazon:
                             {
-                                AmazonSearchResult.ResultItem wkResult = searchResultList[i].amazonSearchResult.resultList[indexList[i]];
+                                AmazonItemInfo wkResult = searchResultList[i].amazonSearchResult.resultList[indexList[i]];
                                 dataList.Add(wkResult);
                             }
                             break;
                         case SweetMagicQueryType.rakuten:
                             {
-                                RakutenSearchResult.RakutenItem wkResult = searchResultList[i].rakutenSearchResult.items[indexList[i]];
+                                RakutenItemInfo wkResult = searchResultList[i].rakutenSearchResult.items[indexList[i]];
                                 dataList.Add(wkResult);
                             }
                             break;
@@ -270,10 +268,8 @@ namespace EvroLin.SweetMagic.core
                         lineBuilder.Append(",");
                     }
                     SweetMagicArgInfo rootArg = logic.getParentArgInfo(csvDefine.args, csvDefine.memberList[i]);
-                    // The position in csvArgList is used to index the row. This matches
-                    // createCSVData only when csvArgList follows the same order as
-                    // searchResultList.
-                    int dataIndex = csvArgList.IndexOf(rootArg);
+                    // The row holds one value per argument, in args order.
+                    int dataIndex = csvDefine.args.IndexOf(rootArg);
                     object val = getValue(csvDefine.memberList[i], dataList[dataIndex]);
                     // A null value gives an empty field, written as "" when quoting is on so the
                     // column count stays the same.

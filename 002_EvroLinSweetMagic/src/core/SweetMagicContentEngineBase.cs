@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Reflection;
 
 using EvroLin.SweetMagic.exception;
-using EvroLin.SweetMagic.logger;
 using EvroLin.SweetMagic.data;
 using EvroLin.SweetMagic.utils;
 using EvroLin.SweetMagic.template;
 using EvroLin.SweetMagic.rakuten.data;
-using EvroLin.SweetMagic.io;
 using EvroLin.SweetMagic.amazon.data;
 
-using EvroLin.SweetMagic.core.amazon;
-using EvroLin.SweetMagic.core.rakuten;
 
 
 namespace EvroLin.SweetMagic.core

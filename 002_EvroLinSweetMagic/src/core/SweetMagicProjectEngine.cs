@@ -76,14 +76,10 @@ namespace EvroLin.SweetMagic.core
                     argList = actionInfo.csvInfo.args;
                     break;
             }
-            int pre = 0;
             for (int i = 0; argList != null && i < argList.Count; i++)
             {
-                for (int p = pre; p < projectInfo.queryList.Count; p++)
+                for (int p = 0; p < projectInfo.queryList.Count; p++)
                 {
-                    // pre advances for every query examined, so the next argument starts just
-                    // after the matched query.
-                    pre++;
                     if (object.ReferenceEquals(argList[i].linkQuery,projectInfo.queryList[p]))
                     {
                         ret.Add(searchResultList[p]);

@@ -647,7 +647,7 @@ namespace EvroLin.SweetMagic.core
                     if (baseMemberInfo.name.Equals(workInfo.name) && baseMemberInfo.dataType == workInfo.dataType && baseMemberInfo.isArray == workInfo.isArray)
                     {
                         dataInfo = workInfo;
-                        dataInfo.caption = workInfo.caption;
+                        dataInfo.caption = baseMemberInfo.caption;
                         break;
                     }
                 }

@@ -145,6 +145,9 @@ namespace EvroLin.SweetMagic.data {
 
 			root.categoryName = this.categoryName;
 			foreach( SweetMagicContentTemplate template in templates ) {
+				if (!template.isLoad) {
+					template.loadFromFile();
+				}
 				SweetMagicContentTemplate childTemplate = template.clone();
 				root.templates.Add( childTemplate );
 				// The template clone first points at the old category; this line moves it to the

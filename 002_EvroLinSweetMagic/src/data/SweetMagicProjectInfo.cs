@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using EvroLin.SweetMagic.amazon.data;
-using EvroLin.SweetMagic.common;
 using EvroLin.SweetMagic.core;
 using EvroLin.SweetMagic.exception;
 using EvroLin.SweetMagic.utils;

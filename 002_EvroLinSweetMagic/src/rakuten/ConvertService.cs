@@ -330,8 +330,8 @@ namespace EvroLin.SweetMagic.rakuten
         public RakutenRankingResult convertRankingResult(Dictionary<string, object> rankingJson)
         {
 
-            // The error and item handling matches convertSearchResult, and each item is built by
-            // convertItemInfo, not convertRankingItemInfo.
+            // The error and item handling matches convertSearchResult; each item is built by
+            // convertRankingItemInfo, so it carries its rank.
             if (rankingJson == null) return null;
 
             RakutenRankingResult rankingResult = new RakutenRankingResult();
@@ -362,7 +362,7 @@ namespace EvroLin.SweetMagic.rakuten
                         {
                             Dictionary<string, object> itemInfoJson = (Dictionary<string, object>)itemLine["Item"];
                             
-                            RakutenItemInfo item = this.convertItemInfo(itemInfoJson);
+                            RakutenItemInfo item = this.convertRankingItemInfo(itemInfoJson);
                             rankingResult.items.Add(item);
                         }
                     }
@@ -444,9 +444,7 @@ namespace EvroLin.SweetMagic.rakuten
             itemInfo.startTime = (String)itemJson["startTime"];
             itemInfo.endTime = (String)itemJson["endTime"];
             itemInfo.reviewCount = (Int32)itemJson["reviewCount"];
-            // A direct (Double) cast throws when the JSON value is a whole number such as 4, which
-            // deserializes as an Int32.
-            itemInfo.reviewAverage = (Double)itemJson["reviewAverage"];
+            itemInfo.reviewAverage = Convert.ToDouble(itemJson["reviewAverage"]);
             itemInfo.pointRate = (Int32)itemJson["pointRate"];
             itemInfo.pointRateStartTime = (String)itemJson["pointRateStartTime"];
             itemInfo.pointRateEndTime = (String)itemJson["pointRateEndTime"];

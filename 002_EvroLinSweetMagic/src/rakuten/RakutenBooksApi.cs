@@ -47,7 +47,7 @@ namespace EvroLin.SweetMagic.rakuten
                     api = new books.RakutenBooksForeignApi(authInfo);
                     break;
                 case BooksItemType.magazine:
-                    api = new books.RakutenBooksForeignApi(authInfo);
+                    api = new books.RakutenBooksMagazineApi(authInfo);
                     break;
                 case BooksItemType.game:
                     api = new books.RakutenBooksGameApi(authInfo);

@@ -126,9 +126,7 @@ namespace EvroLin.SweetMagic.utils
 
                 if (fileInfo.Extension != null && fileInfo.Extension.Length > 0)
                 {
-                    // IndexOf finds the first match, so a name containing the extension text
-                    // earlier (e.g. "x.txt.bak.txt") is cut at that first match.
-                    period = fileInfo.Name.IndexOf(fileInfo.Extension);
+                    period = fileInfo.Name.LastIndexOf(fileInfo.Extension);
                     newFileName = fileInfo.Name.Substring(0, period);
                 }
                 else

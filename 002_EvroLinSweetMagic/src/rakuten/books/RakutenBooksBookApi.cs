@@ -5,8 +5,6 @@ using System.Web;
 using System.Xml;
 
 using EvroLin.SweetMagic.exception;
-using EvroLin.SweetMagic.util;
-using EvroLin.SweetMagic.ui;
 using EvroLin.SweetMagic.data;
 
 using EvroLin.SweetMagic.rakuten.data;
@@ -112,10 +110,6 @@ namespace EvroLin.SweetMagic.rakuten.books
             return convertService.convertSearchResult(map, BooksItemType.book);
         }
 
-        /// <summary>
-        /// Unlike the total search, this does not call base.saveQuery, so shared criteria are not
-        /// written from here.
-        /// </summary>
         public override void saveQuery(XmlTextWriter writer, BooksSearchQueryBase query)
         {
             BooksBookSearchQuery qq = query as BooksBookSearchQuery;
@@ -157,6 +151,8 @@ namespace EvroLin.SweetMagic.rakuten.books
 
                 writer.WriteEndElement();
             }
+
+            base.saveQuery(writer, query);
         }
 
         /// <summary>

@@ -6,13 +6,7 @@ using System.Web;
 using System.Windows.Forms;
 
 using EvroLin.SweetMagic.exception;
-using EvroLin.SweetMagic.util;
 using EvroLin.SweetMagic.rakuten.data;
-using EvroLin.SweetMagic.excelconst;
-using EvroLin.SweetMagic.http;
-using EvroLin.SweetMagic.excellogic;
-using EvroLin.SweetMagic.json;
-using EvroLin.SweetMagic.form;
 
 namespace EvroLin.SweetMagic.rakuten.books
 {

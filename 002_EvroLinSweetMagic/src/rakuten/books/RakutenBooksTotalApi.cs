@@ -5,8 +5,6 @@ using System.Web;
 using System.Xml;
 
 using EvroLin.SweetMagic.exception;
-using EvroLin.SweetMagic.util;
-using EvroLin.SweetMagic.ui;
 using EvroLin.SweetMagic.data;
 
 using EvroLin.SweetMagic.rakuten.data;
