@@ -37,10 +37,13 @@ namespace SweetMagic.Tests
 
         /// <summary>
         /// The shared state Program.Main publishes before the main window opens, with both
-        /// services switched on and the stand-in's keys.
+        /// services switched on and the stand-in's keys; web requests go to the stand-in in
+        /// stubs/webservice (SWEETMAGIC_STUB_PORT, default 8089).
         /// </summary>
         public static OptionInfo InitializeControl()
         {
+            string port = Environment.GetEnvironmentVariable("SWEETMAGIC_STUB_PORT") ?? "8089";
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + port);
             OptionInfo option = OptionInfo.getInstance();
             option.amazon.isUsed = true;
             option.amazon.accessKeyId = "AKIDUMMY";

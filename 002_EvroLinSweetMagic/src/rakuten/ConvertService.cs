@@ -195,6 +195,7 @@ namespace EvroLin.SweetMagic.rakuten
             RakutenItemInfo itemInfo = new RakutenItemInfo();
 
             itemInfo.itemName = (String)itemJson["itemName"];
+            itemInfo.itemCode = (String)itemJson["itemCode"];
             itemInfo.catchCopy = (String)itemJson["catchcopy"];
             // itemPrice may come as a number or as a numeric string; the cast is tried first and
             // the string is parsed only when the cast fails.
@@ -385,6 +386,7 @@ namespace EvroLin.SweetMagic.rakuten
             itemInfo.rank = (Int32)itemJson["rank"];
             itemInfo.carrier = (Int32)itemJson["carrier"];
             itemInfo.itemName = (String)itemJson["itemName"];
+            itemInfo.itemCode = (String)itemJson["itemCode"];
             itemInfo.catchCopy = (String)itemJson["catchcopy"];
             itemInfo.itemPrice = (Int32)itemJson["itemPrice"];
             itemInfo.itemCaption = (String)itemJson["itemCaption"];
