@@ -180,15 +180,15 @@ namespace EvroLin.SweetMagic
                 // Any other dataType leaves the node on the TreeView default image, index 0.
                 switch (argInfo.dataType)
                 {
-                    case SweetMagicQueryType.imagingproduct:
+                    case SweetMagicQueryType.amazon:
                         node.ImageIndex = 0;
                         node.SelectedImageIndex = 0;
                         break;
-                    case SweetMagicQueryType.webservice:
+                    case SweetMagicQueryType.rakuten:
                         node.ImageIndex = 1;
                         node.SelectedImageIndex = 1;
                         break;
-                    case SweetMagicQueryType.memberclass:
+                    case SweetMagicQueryType.rakuten_books:
                         node.ImageIndex = 2;
                         node.SelectedImageIndex = 2;
                         break;
@@ -214,15 +214,15 @@ namespace EvroLin.SweetMagic
                 node.Tag = argInfo.memberInfo;
                 switch (argInfo.dataType)
                 {
-                    case SweetMagicQueryType.imagingproduct:
+                    case SweetMagicQueryType.amazon:
                         node.ImageIndex = 0;
                         node.SelectedImageIndex = 0;
                         break;
-                    case SweetMagicQueryType.webservice:
+                    case SweetMagicQueryType.rakuten:
                         node.ImageIndex = 1;
                         node.SelectedImageIndex = 1;
                         break;
-                    case SweetMagicQueryType.memberclass:
+                    case SweetMagicQueryType.rakuten_books:
                         node.ImageIndex = 2;
                         node.SelectedImageIndex = 2;
                         break;

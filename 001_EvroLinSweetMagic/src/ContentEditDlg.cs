@@ -231,17 +231,17 @@ namespace EvroLin.SweetMagic
 
                 switch (argInfo.dataType)
                 {
-                    case SweetMagicQueryType.api:
+                    case SweetMagicQueryType.amazon:
                         tNode.ImageIndex = 0;
                         tNode.SelectedImageIndex = 0;      
                         break;
 
-                    case SweetMagicQueryType.dbAccess:
+                    case SweetMagicQueryType.rakuten:
                         tNode.ImageIndex = 1;
                         tNode.SelectedImageIndex = 1;      
                         break;
 
-                    case SweetMagicQueryType.link:
+                    case SweetMagicQueryType.rakuten_books:
                         tNode.ImageIndex = 2;
                         tNode.SelectedImageIndex = 2;  
                         break;
@@ -276,17 +276,17 @@ namespace EvroLin.SweetMagic
                 
                 switch (argInfo.dataType)
                 {
-                    case SweetMagicQueryType.api:
+                    case SweetMagicQueryType.amazon:
                         tNode.ImageIndex = 0;
                         tNode.SelectedImageIndex = 0;      
                         break;
 
-                    case SweetMagicQueryType.dbAccess:
+                    case SweetMagicQueryType.rakuten:
                         tNode.ImageIndex = 1;
                         tNode.SelectedImageIndex = 1;      
                         break;
 
-                    case SweetMagicQueryType.link:
+                    case SweetMagicQueryType.rakuten_books:
                         tNode.ImageIndex = 2;
                         tNode.SelectedImageIndex = 2;
                         break;

@@ -261,7 +261,7 @@ namespace EvroLin.SweetMagic
             TreeNode selectedNode = this.treeViewCategory.SelectedNode;
             if (selectedNode == null)
             {
-                selectedNode = this.treeViewCategory.Nodes[ROOT_NODETEXT];
+                selectedNode = this.treeViewCategory.Nodes[0];
             }
 
             switch (categoryMode)

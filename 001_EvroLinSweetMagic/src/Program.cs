@@ -52,7 +52,7 @@ namespace EvroLin.SweetMagic {
 						arySweetMagicContentCategory = SweetMagicContentCategory.getRootCategory();
 						arySweetMagicCSVCategory = SweetMagicCSVCategory.getRootCategory();
 						aryBrowserNodeInfo = AmazonLib.createTopBrowseNodeList();
-						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.SHOP);
+						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.rakuten);
 						aryShopRakutenGenreInfo = sqliteRakutenLogic.createShopRootGenreInfo();
 						aryBooksRakutenGenreInfo = sqliteRakutenLogic.createBooksRootGenreInfo();
 						sqliteLogic.createDatabase();
@@ -132,7 +132,7 @@ namespace EvroLin.SweetMagic {
 						return;
 					}
 					try {
-						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.SHOP);
+						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.rakuten);
 						aryShopRakutenGenreInfo = sqliteRakutenLogic.getGenreInfo();
 					}
 					catch (Exception ex) {
@@ -141,7 +141,7 @@ namespace EvroLin.SweetMagic {
 						return;
 					}
 					try {
-						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.BOOKS);
+						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.rakuten_books);
 						aryBooksRakutenGenreInfo = sqliteRakutenLogic.getGenreInfo();
 					}
 					catch (Exception ex) {

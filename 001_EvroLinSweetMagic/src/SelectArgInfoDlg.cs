@@ -42,46 +42,46 @@ namespace EvroLin.SweetMagic {
 				// Types not listed get the bare name. A search kind not listed still gets the shop
 				// label with an empty kind, e.g. "name(楽天市場,)".
 				switch (info.dataType) {
-				case SweetMagicQueryType.amazon_search_item:
+				case SweetMagicQueryType.amazon:
 					item += "(Amazon)";
 					break;
-				case SweetMagicQueryType.rakuten_shop_search:
+				case SweetMagicQueryType.rakuten:
 					item += "(楽天市場,";
 					switch (info.rakutenShopSearchType) {
-					case RakutenSearchType.shop_search:
+					case RakutenSearchType.itemSearch:
 						item += "商品検索";
 						break;
-					case RakutenSearchType.ranking:
+					case RakutenSearchType.rankingSearch:
 						item += "ランキング検索";
 						break;
 					}
 					item += ")";
 					break;
-				case SweetMagicQueryType.rakuten_books_search:
+				case SweetMagicQueryType.rakuten_books:
 					item += "(楽天ブックス,";
 					switch (info.booksItemType) {
-					case BooksItemType.totalSearchPage:
+					case BooksItemType.total:
 						item += "総合検索";
 						break;
-					case BooksItemType.bookSearchPage:
+					case BooksItemType.book:
 						item += "書籍検索";
 						break;
-					case BooksItemType.cdSearchPage:
+					case BooksItemType.cd:
 						item += "CD検索";
 						break;
-					case BooksItemType.dvdSearchPage:
+					case BooksItemType.dvd:
 						item += "DVD検索";
 						break;
-					case BooksItemType.foeignBookSearchPage:
+					case BooksItemType.foreign:
 						item += "洋書検索";
 						break;
-					case BooksItemType.gameSoftPage:
+					case BooksItemType.game:
 						item += "ゲーム検索";
 						break;
-					case BooksItemType.magazinePage:
+					case BooksItemType.magazine:
 						item += "雑誌検索";
 						break;
-					case BooksItemType.softwareSearchPage:
+					case BooksItemType.software:
 						item += "ソフトウェア検索";
 						break;
 					}

@@ -114,7 +114,7 @@ namespace EvroLin.SweetMagic
                     case SweetMagicQueryType.rakuten:
                         item.SubItems.Add(type_rakuten);
                         break;
-                    case SweetMagicQueryType.book:
+                    case SweetMagicQueryType.rakuten_books:
                         item.SubItems.Add(type_books);
                         break;
                 }
@@ -126,12 +126,12 @@ namespace EvroLin.SweetMagic
             {
                 switch (action.actionType)
                 {
-                    case SweetMagicActionType.CONTENTS:
+                    case SweetMagicActionType.content:
                         item = this.lstActionList.Items.Add(action.contents.contentName);
                         item.SubItems.Add(action_content);
                         item.Tag = action;
                         break;
-                    case SweetMagicActionType.CSV:
+                    case SweetMagicActionType.csv:
                         item = this.lstActionList.Items.Add(action.csvInfo.csvName);
                         item.SubItems.Add(action_csv);
                         item.Tag = action;
@@ -195,7 +195,7 @@ namespace EvroLin.SweetMagic
                     case SweetMagicQueryType.rakuten:
                         item.SubItems.Add(type_rakuten);
                         break;
-                    case SweetMagicQueryType.book:
+                    case SweetMagicQueryType.rakuten_books:
                         item.SubItems.Add(type_books);
                         break;
                 }
@@ -258,7 +258,7 @@ namespace EvroLin.SweetMagic
                         }
                         break;
 
-                    case SweetMagicQueryType.book:
+                    case SweetMagicQueryType.rakuten_books:
                         {
                             RakutenBooksSearchForm rakutenBooksForm = new RakutenBooksSearchForm();
                             rakutenBooksForm.onConditionValidate = new SweetMagicDelegates.SweetMagicConditionValidateDelegate(onConditionAddValidateEvent);
@@ -342,12 +342,12 @@ namespace EvroLin.SweetMagic
                 SweetMagicAction action = (SweetMagicAction)item.Tag;
                 switch (action.actionType)
                 {
-                    case SweetMagicActionType.CSV:
+                    case SweetMagicActionType.csv:
                         arg = logic.createArgInfo(query);
                         arg.memberInfo = logic.getCSVMemberInfo(arg);
                         action.csvInfo.maxArgList.Add(arg);
                         break;
-                    case SweetMagicActionType.CONTENTS:
+                    case SweetMagicActionType.content:
                         break;
                 }
             }
@@ -430,7 +430,7 @@ namespace EvroLin.SweetMagic
                     }
                     break;
 
-                case SweetMagicQueryType.book:
+                case SweetMagicQueryType.rakuten_books:
                     {
                         RakutenBooksSearchForm rakutenBooksForm = new RakutenBooksSearchForm(beforeQuery);
                         rakutenBooksForm.onConditionValidate = new SweetMagicDelegates.SweetMagicConditionValidateDelegate(onConditionEditValidateEvent);
@@ -489,7 +489,7 @@ namespace EvroLin.SweetMagic
                     target = rakutenForm.condition;
                     break;
 
-                case SweetMagicQueryType.book:
+                case SweetMagicQueryType.rakuten_books:
                     RakutenBooksSearchForm rakutenBooksForm = (RakutenBooksSearchForm)sender;
                     target = rakutenBooksForm.condition;
                     break;
@@ -529,12 +529,12 @@ namespace EvroLin.SweetMagic
                 string actionName = null;
                 switch (action.actionType)
                 {
-                    case SweetMagicActionType.CONTENTS:
+                    case SweetMagicActionType.content:
                         argList = action.contents.args;
                         actionName = action.contents.contentName;
                         break;
 
-                    case SweetMagicActionType.CSV:
+                    case SweetMagicActionType.csv:
                         argList = action.csvInfo.args;
                         actionName = action.csvInfo.csvName;
                         break;
@@ -572,7 +572,7 @@ namespace EvroLin.SweetMagic
                         }
                         break;
 
-                    case SweetMagicQueryType.book:
+                    case SweetMagicQueryType.rakuten_books:
                         if (target.booksCondition.condType != condition.booksCondition.condType)
                         {
                             MessageDlgUtil.ShowErrorMessage(this, "アクション（" + builder.ToString() + "）で使用されているので、検索種別を変更できません。");
@@ -615,7 +615,7 @@ namespace EvroLin.SweetMagic
                     }
                     break;
 
-                case SweetMagicQueryType.book:
+                case SweetMagicQueryType.rakuten_books:
                     if (beforeQuery.booksCondition.condType != afterQuery.booksCondition.condType) // 検索種別変更なので、argListを再作成
                     {
                         bModifySelectType = true;
@@ -642,12 +642,12 @@ namespace EvroLin.SweetMagic
                     SweetMagicAction action = (SweetMagicAction)item.Tag;
                     switch (action.actionType)
                     {
-                        case SweetMagicActionType.CSV:
+                        case SweetMagicActionType.csv:
                             arg = logic.createArgInfo(afterQuery);
                             arg.memberInfo = logic.getCSVMemberInfo(arg);
                             action.csvInfo.maxArgList[modifyIndex] = arg;
                             break;
-                        case SweetMagicActionType.CONTENTS:
+                        case SweetMagicActionType.content:
                             break;
                     }
                 }
@@ -659,11 +659,11 @@ namespace EvroLin.SweetMagic
                     SweetMagicAction action = (SweetMagicAction)item.Tag;
                     switch (action.actionType)
                     {
-                        case SweetMagicActionType.CSV:
+                        case SweetMagicActionType.csv:
                             action.csvInfo.maxArgList[modifyIndex].name = afterQuery.queryName;
                             break;
 
-                        case SweetMagicActionType.CONTENTS:
+                        case SweetMagicActionType.content:
                             break;
                     }
                 }
@@ -709,11 +709,11 @@ namespace EvroLin.SweetMagic
                         SweetMagicAction action = (SweetMagicAction)item2.Tag;
                         switch (action.actionType)
                         {
-                            case SweetMagicActionType.CSV:
+                            case SweetMagicActionType.csv:
                                 action.csvInfo.maxArgList.RemoveAt(index);
                                 break;
 
-                            case SweetMagicActionType.CONTENTS:
+                            case SweetMagicActionType.content:
                                 break;
                         }
                     }
@@ -744,7 +744,7 @@ namespace EvroLin.SweetMagic
                 return;
             }
 
-            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.CSV);
+            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.csv);
 
             SelectTemplateDlg dlg = new SelectTemplateDlg(SelectCategoryMode.csv, arglist);
             if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -806,7 +806,7 @@ namespace EvroLin.SweetMagic
                 return;
             }
 
-            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.CSV);
+            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.csv);
 
             CSVSetDlg dlg = new CSVSetDlg(arglist);
             dlg.onCSVValidate += new SweetMagicDelegates.SweetMagicCSVValidateDelegate(onAddCsvValidate);
@@ -856,7 +856,7 @@ namespace EvroLin.SweetMagic
                 return;
             }
 
-            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.CONTENTS);
+            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.content);
 
             SelectTemplateDlg dlg = new SelectTemplateDlg(SelectCategoryMode.content, arglist);
             if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -918,7 +918,7 @@ namespace EvroLin.SweetMagic
                 return;
             }
 
-            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.CONTENTS);
+            List<SweetMagicArgInfo> arglist = this.createArgList(SweetMagicActionType.content);
 
             ContentEditDlg dlg = new ContentEditDlg(arglist);
             dlg.onContentsSave += new SweetMagicDelegates.SweetMagicContentsSaveDelegate(onAddContentSave);
@@ -989,7 +989,7 @@ namespace EvroLin.SweetMagic
                 {
                     switch (action.actionType)
                     {
-                        case SweetMagicActionType.CONTENTS:
+                        case SweetMagicActionType.content:
                             // The file-name check runs after the name check and overwrites its
                             // message, so when one action clashes on both, the output-path message
                             // is the one returned. The loop stops at the first action that
@@ -1006,7 +1006,7 @@ namespace EvroLin.SweetMagic
                             }
                             break;
 
-                        case SweetMagicActionType.CSV:
+                        case SweetMagicActionType.csv:
 
                             if (name.Equals(action.csvInfo.csvName))
                             {
@@ -1054,7 +1054,7 @@ namespace EvroLin.SweetMagic
 
             switch (action.actionType)
             {
-                case SweetMagicActionType.CONTENTS:
+                case SweetMagicActionType.content:
 
                     // Editing a content action needs the licence at the moment of the click.
                     // Failing the check leaves the switch without opening the editor and refreshes
@@ -1066,7 +1066,7 @@ namespace EvroLin.SweetMagic
                         break;
                     }
 
-                    List<SweetMagicArgInfo> contArgList = this.createArgList(SweetMagicActionType.CONTENTS);
+                    List<SweetMagicArgInfo> contArgList = this.createArgList(SweetMagicActionType.content);
                     ContentEditDlg dlg = new ContentEditDlg(contArgList, action);
                     dlg.onContentsSave += new SweetMagicDelegates.SweetMagicContentsSaveDelegate(onModifyContentSave);
                     dlg.onContentsValidate += new SweetMagicDelegates.SweetMagicContentsValidateDelegate(onModifyContentValidate);
@@ -1086,8 +1086,8 @@ namespace EvroLin.SweetMagic
                     }
                     break;
 
-                case SweetMagicActionType.CSV:
-                    List<SweetMagicArgInfo> csvArgList = this.createArgList(SweetMagicActionType.CSV);
+                case SweetMagicActionType.csv:
+                    List<SweetMagicArgInfo> csvArgList = this.createArgList(SweetMagicActionType.csv);
                     CSVSetDlg csvDlg = new CSVSetDlg(csvArgList, action);
                     csvDlg.onCSVValidate += new SweetMagicDelegates.SweetMagicCSVValidateDelegate(onModifyCSVValidate);
 
@@ -1418,7 +1418,7 @@ namespace EvroLin.SweetMagic
 
             // Assigns the form's shared this.argList (through createArgList) as the project's
             // contentArgList.
-            this.projectInfo.contentArgList = this.createArgList(SweetMagicActionType.CONTENTS);
+            this.projectInfo.contentArgList = this.createArgList(SweetMagicActionType.content);
 
             return this.projectInfo;
         }
@@ -1437,11 +1437,11 @@ namespace EvroLin.SweetMagic
 
             switch (actionType)
             {
-                case SweetMagicActionType.CSV:
+                case SweetMagicActionType.csv:
                     argList = new List<SweetMagicArgInfo>();
                     break;
 
-                case SweetMagicActionType.CONTENTS:
+                case SweetMagicActionType.content:
                     argList = this.argList;
                     break;
             }
@@ -1473,7 +1473,7 @@ namespace EvroLin.SweetMagic
 
                 switch (actionType)
                 {
-                    case SweetMagicActionType.CONTENTS:
+                    case SweetMagicActionType.content:
                         if (arg.memberInfo == null)
                         {
                             SweetMagicTemplateLogic logic = new SweetMagicTemplateLogic();
@@ -1481,7 +1481,7 @@ namespace EvroLin.SweetMagic
                         }
                         break;
 
-                    case SweetMagicActionType.CSV:
+                    case SweetMagicActionType.csv:
                         if (arg.memberInfo == null)
                         {
                             SweetMagicTemplateLogic logic = new SweetMagicTemplateLogic();
@@ -1538,11 +1538,11 @@ namespace EvroLin.SweetMagic
 
                 switch (action.actionType)
                 {
-                    case SweetMagicActionType.CONTENTS:
+                    case SweetMagicActionType.content:
                         argList = action.contents.args;
                         break;
 
-                    case SweetMagicActionType.CSV:
+                    case SweetMagicActionType.csv:
                         argList = action.csvInfo.args;
                         break;
                 }
@@ -1575,7 +1575,7 @@ namespace EvroLin.SweetMagic
             foreach (ListViewItem item in this.lstActionList.Items)
             {
                 SweetMagicAction action = (SweetMagicAction)item.Tag;
-                if (action.actionType == SweetMagicActionType.CONTENTS)
+                if (action.actionType == SweetMagicActionType.content)
                 {
                     result = true;
                     break;

@@ -159,25 +159,25 @@ namespace EvroLin.SweetMagic.control {
         // The case values must follow the item order of cmbItemIdType (ASIN, SKU, UPC, EAN, ISBN,
         // JAN). getIdType uses the same order in reverse.
         switch (cond.idType) {
-        case AmazonItemIdType.NONE:
+        case AmazonItemIdType.none:
           cmbItemIdType.SelectedIndex = -1;
           break;
-        case AmazonItemIdType.ASIN:
+        case AmazonItemIdType.asin:
           cmbItemIdType.SelectedIndex = 0;
           break;
-        case AmazonItemIdType.SKU:
+        case AmazonItemIdType.sku:
           cmbItemIdType.SelectedIndex = 1;
           break;
-        case AmazonItemIdType.UPC:
+        case AmazonItemIdType.upc:
           cmbItemIdType.SelectedIndex = 2;
           break;
-        case AmazonItemIdType.EAN:
+        case AmazonItemIdType.ean:
           cmbItemIdType.SelectedIndex = 3;
           break;
-        case AmazonItemIdType.ISBN:
+        case AmazonItemIdType.isbn:
           cmbItemIdType.SelectedIndex = 4;
           break;
-        case AmazonItemIdType.JAN:
+        case AmazonItemIdType.jan:
           cmbItemIdType.SelectedIndex = 5;
           break;
         }
@@ -199,7 +199,7 @@ namespace EvroLin.SweetMagic.control {
       chkAvailability.Checked = cond.availability;
       // 商品状態
       switch (cond.condition) {
-      case AmazonItemCondition.NONE:
+      case AmazonItemCondition.None:
         cmbCondition.SelectedIndex = -1;
         break;
       case AmazonItemCondition.New:
@@ -298,34 +298,34 @@ namespace EvroLin.SweetMagic.control {
     private AmazonSearchSortType getSortType() {
       switch (cmbSort.SelectedIndex) {
       case 0:
-        return AmazonSearchSortType.INCREASE_PRICE;
+        return AmazonSearchSortType.price;
       case 1:
-        return AmazonSearchSortType.DECREASE_PRICE;
+        return AmazonSearchSortType.pricedesc;
       case 2:
-        return AmazonSearchSortType.RANK;
+        return AmazonSearchSortType.relevancerank;
       case 3:
-        return AmazonSearchSortType.SELLING_RANK;
+        return AmazonSearchSortType.sales;
       case 4:
-        return AmazonSearchSortType.REVIEW_RANK;
+        return AmazonSearchSortType.reviewrank;
       case 5:
-        return AmazonSearchSortType.EXPECTION_RANK;
+        return AmazonSearchSortType.psrank;
       case 6:
-        return AmazonSearchSortType.INCREASE_TITLE;
+        return AmazonSearchSortType.title;
       case 7:
-        return AmazonSearchSortType.DECREASE_TITLE;
+        return AmazonSearchSortType.titledesc;
       case 8:
-        return AmazonSearchSortType.PUBRATE_DATE;
+        return AmazonSearchSortType.publish;
       case 9:
-        return AmazonSearchSortType.INCREASE_RELEASE_DATE;
+        return AmazonSearchSortType.release;
       case 10:
-        return AmazonSearchSortType.DECREASE_RELEASE_DATE;
+        return AmazonSearchSortType.releasedesc;
       case 11:
-        return AmazonSearchSortType.INCREASE_AGE;
+        return AmazonSearchSortType.mfgagemin;
       case 12:
-        return AmazonSearchSortType.DECREASE_AGE;
+        return AmazonSearchSortType.mfgagemindesc;
       }
       // Returned when nothing is selected, or for any index the switch does not handle.
-      return AmazonSearchSortType.NONE;
+      return AmazonSearchSortType.none;
     }
 
     /// <summary>
@@ -336,46 +336,46 @@ namespace EvroLin.SweetMagic.control {
       // The indexes follow the 13 items of cmbSort. Reordering the items means changing both this
       // switch and getSortType.
       switch (sortType) {
-      case AmazonSearchSortType.NONE:
+      case AmazonSearchSortType.none:
         cmbSort.SelectedIndex = -1;
         break;
-      case AmazonSearchSortType.INCREASE_PRICE:
+      case AmazonSearchSortType.price:
         cmbSort.SelectedIndex = 0;
         break;
-      case AmazonSearchSortType.DECREASE_PRICE:
+      case AmazonSearchSortType.pricedesc:
         cmbSort.SelectedIndex = 1;
         break;
-      case AmazonSearchSortType.RANK:
+      case AmazonSearchSortType.relevancerank:
         cmbSort.SelectedIndex = 2;
         break;
-      case AmazonSearchSortType.SELLING_RANK:
+      case AmazonSearchSortType.sales:
         cmbSort.SelectedIndex = 3;
         break;
-      case AmazonSearchSortType.REVIEW_RANK:
+      case AmazonSearchSortType.reviewrank:
         cmbSort.SelectedIndex = 4;
         break;
-      case AmazonSearchSortType.EXPECTION_RANK:
+      case AmazonSearchSortType.psrank:
         cmbSort.SelectedIndex = 5;
         break;
-      case AmazonSearchSortType.INCREASE_TITLE:
+      case AmazonSearchSortType.title:
         cmbSort.SelectedIndex = 6;
         break;
-      case AmazonSearchSortType.DECREASE_TITLE:
+      case AmazonSearchSortType.titledesc:
         cmbSort.SelectedIndex = 7;
         break;
-      case AmazonSearchSortType.PUBRATE_DATE:
+      case AmazonSearchSortType.publish:
         cmbSort.SelectedIndex = 8;
         break;
-      case AmazonSearchSortType.INCREASE_RELEASE_DATE:
+      case AmazonSearchSortType.release:
         cmbSort.SelectedIndex = 9;
         break;
-      case AmazonSearchSortType.DECREASE_RELEASE_DATE:
+      case AmazonSearchSortType.releasedesc:
         cmbSort.SelectedIndex = 10;
         break;
-      case AmazonSearchSortType.INCREASE_AGE:
+      case AmazonSearchSortType.mfgagemin:
         cmbSort.SelectedIndex = 11;
         break;
-      case AmazonSearchSortType.DECREASE_AGE:
+      case AmazonSearchSortType.mfgagemindesc:
         cmbSort.SelectedIndex = 12;
         break;
       }
@@ -386,26 +386,26 @@ namespace EvroLin.SweetMagic.control {
     /// </summary>
     /// <returns></returns>
     private AmazonItemIdType getIdType() {
-      AmazonItemIdType retval = AmazonItemIdType.NONE;
+      AmazonItemIdType retval = AmazonItemIdType.none;
 
       switch (cmbItemIdType.SelectedIndex) {
       case 0:
-        retval = AmazonItemIdType.ASIN;
+        retval = AmazonItemIdType.asin;
         break;
       case 1:
-        retval = AmazonItemIdType.SKU;
+        retval = AmazonItemIdType.sku;
         break;
       case 2:
-        retval = AmazonItemIdType.UPC;
+        retval = AmazonItemIdType.upc;
         break;
       case 3:
-        retval = AmazonItemIdType.EAN;
+        retval = AmazonItemIdType.ean;
         break;
       case 4:
-        retval = AmazonItemIdType.ISBN;
+        retval = AmazonItemIdType.isbn;
         break;
       case 5:
-        retval = AmazonItemIdType.JAN;
+        retval = AmazonItemIdType.jan;
         break;
       }
       return retval;
@@ -416,7 +416,7 @@ namespace EvroLin.SweetMagic.control {
     /// </summary>
     /// <returns></returns>
     private AmazonItemCondition getItemCondition() {
-      AmazonItemCondition retval = AmazonItemCondition.NONE;
+      AmazonItemCondition retval = AmazonItemCondition.None;
 
       switch (cmbCondition.SelectedIndex) {
       case 0:

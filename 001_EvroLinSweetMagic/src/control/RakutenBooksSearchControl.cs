@@ -166,14 +166,14 @@ namespace EvroLin.SweetMagic.control
 				// getCondition, getBooksItemType and setFormEnabled use the same numbering, so
 				// reordering the items means changing all five switches. cond must be of the query
 				// class that goes with its condType.
-				case BooksItemType.BOOKS_NORMAL:		// 総合検索
+				case BooksItemType.total:		// 総合検索
 					cmbSearchType.SelectedIndex = 0;
 					BooksSearchQuery normalCond = cond as BooksSearchQuery;
 					txtKeyword.Text = normalCond.keyword;					//	キーワード
 					chkOrFlag.Checked = normalCond.orFlag;					//	OR条件ﾌﾗｸﾞ
 					txtItemCode.Text = normalCond.isbnjan;					//	ISBNJANｺｰﾄﾞ
 					break;
-				case BooksItemType.BOOKS_BOOK:		//	書籍検索
+				case BooksItemType.book:		//	書籍検索
 					cmbSearchType.SelectedIndex = 1;
 					BooksBookSearchQuery bookCond = cond as BooksBookSearchQuery;
 					txtTitle.Text = bookCond.title;							//	名称
@@ -181,9 +181,9 @@ namespace EvroLin.SweetMagic.control
 					txtItemCode.Text = bookCond.isbn;						//	ISBNｺｰﾄﾞ
 					txtLabel.Text = bookCond.publisherName;					//	出版社名
 					break;
-				case BooksItemType.BOOKS_CD:		//	CD検索
-				case BooksItemType.BOOKS_DVD:		//	DVD検索
-					if (cond.condType == BooksItemType.BOOKS_CD)
+				case BooksItemType.cd:		//	CD検索
+				case BooksItemType.dvd:		//	DVD検索
+					if (cond.condType == BooksItemType.cd)
 					{
 						cmbSearchType.SelectedIndex = 2;
 					}
@@ -198,21 +198,21 @@ namespace EvroLin.SweetMagic.control
 					txtItemCode.Text = dvdCond.jan;							//	JANｺｰﾄﾞ
 					txtLabel.Text = dvdCond.label;							//	発売元
 					break;
-				case BooksItemType.BOOKS_FOREIGN_BOOK:		//	洋書検索
+				case BooksItemType.foreign:		//	洋書検索
 					cmbSearchType.SelectedIndex = 4;
 					BooksForeignBookSearchQuery forignBookCond = cond as BooksForeignBookSearchQuery;
 					txtTitle.Text = forignBookCond.title;					//	名称
 					txtItemCode.Text = forignBookCond.isbn;					//	ISBNｺｰﾄﾞ
 					txtLabel.Text = forignBookCond.publisherName;			//	出版社名
 					break;
-				case BooksItemType.BOOKS_MAGAZINE:		//	雑誌検索
+				case BooksItemType.magazine:		//	雑誌検索
 					cmbSearchType.SelectedIndex = 5;
 					BooksMagazineSearchQuery magazineCond = cond as BooksMagazineSearchQuery;
 					txtTitle.Text = magazineCond.title;						//	名称
 					txtItemCode.Text = magazineCond.jan;					//	JANｺｰﾄﾞ
 					txtLabel.Text = magazineCond.publisherName;				//	出版社名
 					break;
-				case BooksItemType.BOOKS_GAME:		//	ゲーム検索
+				case BooksItemType.game:		//	ゲーム検索
 					cmbSearchType.SelectedIndex = 6;
 					BooksGameSearchQuery gameCond = cond as BooksGameSearchQuery;
 					txtTitle.Text = gameCond.title;							//	名称
@@ -220,7 +220,7 @@ namespace EvroLin.SweetMagic.control
 					txtShopCode.Text = gameCond.makerCode;					//	メーカーコード
 					txtLabel.Text = gameCond.label;							//	発売元
 					break;
-				case BooksItemType.BOOKS_SOFTWARE:	//	ソフトウェア検索
+				case BooksItemType.software:	//	ソフトウェア検索
 					cmbSearchType.SelectedIndex = 7;
 					BooksSoftwareSearchQuery swCond = cond as BooksSoftwareSearchQuery;
 					txtTitle.Text = swCond.title;							//	名称
@@ -269,28 +269,28 @@ namespace EvroLin.SweetMagic.control
 			// not listed leaves the current selection unchanged.
 			switch (availability)
 			{
-				case BooksAvailability.BOOKS_UNSANTIFIED:		// 未指定
+				case BooksAvailability.none:		// 未指定
 					cmbAvailability.SelectedIndex = -1;
 					break;
-				case BooksAvailability.BOOKS_ALL_ITEM:			// すべての商品
+				case BooksAvailability.all:			// すべての商品
 					cmbAvailability.SelectedIndex = 0;
 					break;
-				case BooksAvailability.BOOKS_STOCK_OK:			// 在庫あり
+				case BooksAvailability.inStock:			// 在庫あり
 					cmbAvailability.SelectedIndex = 1;
 					break;
-				case BooksAvailability.BOOKS_USUALLY_DELIVERY_3_TO_7:   // 通常3～7日程度で発送
+				case BooksAvailability.around3_7days:   // 通常3～7日程度で発送
 					cmbAvailability.SelectedIndex = 2;
 					break;
-				case BooksAvailability.BOOKS_USUALLY_DELIVERY_3_TO_9:   // 通常3～9日程度で発送
+				case BooksAvailability.around3_9days:   // 通常3～9日程度で発送
 					cmbAvailability.SelectedIndex = 3;
 					break;
-				case BooksAvailability.BOOKS_MANUFACTURER_NOTE_ACQUIRED:      // メーカー取り寄せ
+				case BooksAvailability.makerOrder:      // メーカー取り寄せ
 					cmbAvailability.SelectedIndex = 4;
 					break;
-				case BooksAvailability.BOOKS_WAITING_ACCEPTANCE:               // 予約受付中
+				case BooksAvailability.reservation:               // 予約受付中
 					cmbAvailability.SelectedIndex = 5;
 					break;
-				case BooksAvailability.BOOKS_MAKER_CALL_UP:					// メーカーに在庫確認
+				case BooksAvailability.confirm:					// メーカーに在庫確認
 					cmbAvailability.SelectedIndex = 6;
 					break;
 			}
@@ -306,31 +306,31 @@ namespace EvroLin.SweetMagic.control
 			// items.
 			switch (sortType)
 			{
-				case BooksSortType.BOOKS_UNSANTIFIED:		// 未指定
+				case BooksSortType.none:		// 未指定
 					cmbSortType.SelectedIndex = -1;
 					break;
-				case BooksSortType.BOOKS_HYOUJUN:			// 標準
+				case BooksSortType.standard:			// 標準
 					cmbSortType.SelectedIndex = 0;
 					break;
-				case BooksSortType.BOOKS_URERU:				// 売れている
+				case BooksSortType.sales:				// 売れている
 					cmbSortType.SelectedIndex = 1;
 					break;
-				case BooksSortType.BOOKS_HATSUBAIBI_JPUR:	// 発売日（古い）
+				case BooksSortType.releaseDate:	// 発売日（古い）
 					cmbSortType.SelectedIndex = 2;
 					break;
-				case BooksSortType.BOOKS_HATSUBAIBI_RDES:	// 発売日（新しい）
+				case BooksSortType.releaseDateDesc:	// 発売日（新しい）
 					cmbSortType.SelectedIndex = 3;
 					break;
-				case BooksSortType.BOOKS_KAKAKU_JPUR:		// 価格が安い
+				case BooksSortType.itemPrice:		// 価格が安い
 					cmbSortType.SelectedIndex = 4;
 					break;
-				case BooksSortType.BOOKS_KAKAKU_RDES:		// 価格が高い
+				case BooksSortType.itemPriceDesc:		// 価格が高い
 					cmbSortType.SelectedIndex = 5;
 					break;
-				case BooksSortType.BOOKS_KENSU:				// レビューの件数が多い
+				case BooksSortType.reviewCount:				// レビューの件数が多い
 					cmbSortType.SelectedIndex = 6;
 					break;
-				case BooksSortType.BOOKS_HYOUKA:			// レビューの評価(平均)が高い
+				case BooksSortType.reviewAverage:			// レビューの評価(平均)が高い
 					cmbSortType.SelectedIndex = 7;
 					break;
 			}
@@ -345,13 +345,13 @@ namespace EvroLin.SweetMagic.control
 			// Index 0 is the PC item and 1 the mobile item, in designer order.
 			switch (carrier)
 			{
-				case BooksCarrierType.BOOKS_UNSANTIFIED:          // 未指定
+				case BooksCarrierType.none:          // 未指定
 					cmbCarrier.SelectedIndex = -1;
 					break;
-				case BooksCarrierType.BOOKS_PC:                   // PC用
+				case BooksCarrierType.pc:                   // PC用
 					cmbCarrier.SelectedIndex = 0;
 					break;
-				case BooksCarrierType.BOOKS_MOBILE:				  // モバイル用
+				case BooksCarrierType.mobile:				  // モバイル用
 					cmbCarrier.SelectedIndex = 1;
 					break;
 			}
@@ -429,11 +429,11 @@ namespace EvroLin.SweetMagic.control
 					{
 						// CD and DVD both use BooksDVDSearchQuery and are told apart only by this
 						// condType. setForm later uses it to choose combo index 2 or 3.
-						dvdCond.condType = BooksItemType.BOOKS_CD;
+						dvdCond.condType = BooksItemType.cd;
 					}
 					else
 					{
-						dvdCond.condType = BooksItemType.BOOKS_DVD;
+						dvdCond.condType = BooksItemType.dvd;
 					}
 
 					// 共通項目を設定
@@ -579,7 +579,7 @@ namespace EvroLin.SweetMagic.control
 		private BooksItemType getBooksItemType()
 		{
 			// 書籍検索種別を取得する。
-			BooksItemType condType = BooksItemType.BOOKS_BOOK;
+			BooksItemType condType = BooksItemType.book;
 
 			// 検索対象の種別が選択されているかチェック
 			switch (cmbSearchType.SelectedIndex)
@@ -587,28 +587,28 @@ namespace EvroLin.SweetMagic.control
 				// Any index not listed, including -1, leaves the default BOOKS_BOOK.
 				// btnGenreId_Click rejects -1 before calling this.
 				case 0:		// 総合検索
-					condType = BooksItemType.BOOKS_NORMAL;
+					condType = BooksItemType.total;
 					break;
 				case 1:		// 書籍検索
-					condType = BooksItemType.BOOKS_BOOK;
+					condType = BooksItemType.book;
 					break;
 				case 2:		// CD検索
-					condType = BooksItemType.BOOKS_CD;
+					condType = BooksItemType.cd;
 					break;
 				case 3:		// DVD検索
-					condType = BooksItemType.BOOKS_DVD;
+					condType = BooksItemType.dvd;
 					break;
 				case 4:		// 洋書検索
-					condType = BooksItemType.BOOKS_FOREIGN_BOOK;
+					condType = BooksItemType.foreign;
 					break;
 				case 5:		// 雑誌検索
-					condType = BooksItemType.BOOKS_MAGAZINE;
+					condType = BooksItemType.magazine;
 					break;
 				case 6:		// ゲーム検索
-					condType = BooksItemType.BOOKS_GAME;
+					condType = BooksItemType.game;
 					break;
 				case 7:		// ソフトウェア検索
-					condType = BooksItemType.BOOKS_SOFTWARE;
+					condType = BooksItemType.software;
 					break;
 			}
 
@@ -807,28 +807,28 @@ namespace EvroLin.SweetMagic.control
 			switch (selIdxAvailability)
 			{
 				case -1:
-					cond.availability = BooksAvailability.BOOKS_UNSANTIFIED;
+					cond.availability = BooksAvailability.none;
 					break;
 				case 0:
-					cond.availability = BooksAvailability.BOOKS_ALL_ITEM;		// すべての商品
+					cond.availability = BooksAvailability.all;		// すべての商品
 					break;
 				case 1:
-					cond.availability = BooksAvailability.BOOKS_STOCK_OK;		// 在庫あり
+					cond.availability = BooksAvailability.inStock;		// 在庫あり
 					break;
 				case 2:
-					cond.availability = BooksAvailability.BOOKS_USUALLY_DELIVERY_3_TO_7; // 通常3～7日程度で発送
+					cond.availability = BooksAvailability.around3_7days; // 通常3～7日程度で発送
 					break;
 				case 3:
-					cond.availability = BooksAvailability.BOOKS_USUALLY_DELIVERY_3_TO_9; // 通常3～9日程度で発送
+					cond.availability = BooksAvailability.around3_9days; // 通常3～9日程度で発送
 					break;
 				case 4:
-					cond.availability = BooksAvailability.BOOKS_MANUFACTURER_NOTE_ACQUIRED; // メーカー取り寄せ
+					cond.availability = BooksAvailability.makerOrder; // メーカー取り寄せ
 					break;
 				case 5:
-					cond.availability = BooksAvailability.BOOKS_WAITING_ACCEPTANCE;			// 予約受付中
+					cond.availability = BooksAvailability.reservation;			// 予約受付中
 					break;
 				case 6:
-					cond.availability = BooksAvailability.BOOKS_MAKER_CALL_UP;			// メーカーに在庫確認
+					cond.availability = BooksAvailability.confirm;			// メーカーに在庫確認
 					break;
 			}
 
@@ -837,31 +837,31 @@ namespace EvroLin.SweetMagic.control
 			switch (selIdxSortType)
 			{
 				case -1:
-					cond.sort = BooksSortType.BOOKS_UNSANTIFIED;
+					cond.sort = BooksSortType.none;
 					break;
 				case 0:
-					cond.sort = BooksSortType.BOOKS_HYOUJUN;			// 標準
+					cond.sort = BooksSortType.standard;			// 標準
 					break;
 				case 1:
-					cond.sort = BooksSortType.BOOKS_URERU;				// 売れている
+					cond.sort = BooksSortType.sales;				// 売れている
 					break;
 				case 2:
-					cond.sort = BooksSortType.BOOKS_HATSUBAIBI_JPUR;	// 発売日（古い）
+					cond.sort = BooksSortType.releaseDate;	// 発売日（古い）
 					break;
 				case 3:
-					cond.sort = BooksSortType.BOOKS_HATSUBAIBI_RDES;	// 発売日（新しい）
+					cond.sort = BooksSortType.releaseDateDesc;	// 発売日（新しい）
 					break;
 				case 4:
-					cond.sort = BooksSortType.BOOKS_KAKAKU_JPUR;		// 価格が安い
+					cond.sort = BooksSortType.itemPrice;		// 価格が安い
 					break;
 				case 5:
-					cond.sort = BooksSortType.BOOKS_KAKAKU_RDES;		// 価格が高い
+					cond.sort = BooksSortType.itemPriceDesc;		// 価格が高い
 					break;
 				case 6:
-					cond.sort = BooksSortType.BOOKS_KENSU;				// レビューの件数が多い
+					cond.sort = BooksSortType.reviewCount;				// レビューの件数が多い
 					break;
 				case 7:
-					cond.sort = BooksSortType.BOOKS_HYOUKA;				// レビューの評価(平均)が高い
+					cond.sort = BooksSortType.reviewAverage;				// レビューの評価(平均)が高い
 					break;
 			}
 
@@ -870,13 +870,13 @@ namespace EvroLin.SweetMagic.control
 			switch (selIdxCarrier)
 			{
 				case -1:
-					cond.carrier = BooksCarrierType.BOOKS_UNSANTIFIED;
+					cond.carrier = BooksCarrierType.none;
 					break;
 				case 0:
-					cond.carrier = BooksCarrierType.BOOKS_PC;
+					cond.carrier = BooksCarrierType.pc;
 					break;
 				case 1:
-					cond.carrier = BooksCarrierType.BOOKS_MOBILE;
+					cond.carrier = BooksCarrierType.mobile;
 					break;
 			}
 			cond.outOfStockFlag = chkOutOfStockFlag.Checked;			// 品切れ生成商品表示ﾌﾗｸﾞ

@@ -225,7 +225,7 @@ namespace EvroLin.SweetMagic.control
 				//検索種別に合わせて画面のデータを更新する
 				switch(cond.searchType)
 				{
-					case RakutenSearchType.ITEM:
+					case RakutenSearchType.itemSearch:
 					{
 						//商品検索の場合
 
@@ -249,7 +249,7 @@ namespace EvroLin.SweetMagic.control
 						this.numCount.Value = cond.count;
 						break;
 					}
-					case RakutenSearchType.RANKING:
+					case RakutenSearchType.rankingSearch:
 					{
 						//ランキング検索の場合
 						this.setSexType( cond.sex );
@@ -275,13 +275,13 @@ namespace EvroLin.SweetMagic.control
 		{
 			switch(searchType)
 			{
-				case RakutenSearchType.NONE:
+				case RakutenSearchType.none:
 					this.cmbSearchType.SelectedIndex = -1;
 					break;
-				case RakutenSearchType.ITEM:
+				case RakutenSearchType.itemSearch:
 					this.cmbSearchType.SelectedIndex = 0;
 					break;
-				case RakutenSearchType.RANKING:
+				case RakutenSearchType.rankingSearch:
 					this.cmbSearchType.SelectedIndex = 1;
 					break;
 			}
@@ -293,15 +293,15 @@ namespace EvroLin.SweetMagic.control
 		/// <returns>選択された検索種別</returns>
 		private RakutenSearchType getSearchType()
 		{
-			RakutenSearchType selectStatus = RakutenSearchType.NONE;
+			RakutenSearchType selectStatus = RakutenSearchType.none;
 
 			switch(this.cmbSearchType.SelectedIndex)
 			{
 				case 0:
-					selectStatus = RakutenSearchType.ITEM;
+					selectStatus = RakutenSearchType.itemSearch;
 					break;
 				case 1:
-					selectStatus = RakutenSearchType.RANKING;
+					selectStatus = RakutenSearchType.rankingSearch;
 					break;
 			}
 
@@ -328,7 +328,7 @@ namespace EvroLin.SweetMagic.control
 			//各検索種別に合わせてデータを取得する
 			switch(cond.searchType)
 			{ 
-				case RakutenSearchType.ITEM:
+				case RakutenSearchType.itemSearch:
 				{
 					//商品検索の場合
 
@@ -359,7 +359,7 @@ namespace EvroLin.SweetMagic.control
 					cond.count = (int)this.numCount.Value;
 					break;
 				}
-				case RakutenSearchType.RANKING:
+				case RakutenSearchType.rankingSearch:
 				{
 					//ランキング検索の場合
 					cond.sex = this.getSexType();
@@ -384,40 +384,40 @@ namespace EvroLin.SweetMagic.control
 		{
 			switch(sortType)
 			{
-				case RakutenSortType.NONE:
+				case RakutenSortType.none:
 					cmbSortType.SelectedIndex = -1;
 					break;
-				case RakutenSortType.STANDARD:
+				case RakutenSortType.standard:
 					cmbSortType.SelectedIndex = 0;
 					break;
-				case RakutenSortType.AFFILIATE_RATE_ASC:
+				case RakutenSortType.affiliateRateAsc:
 					cmbSortType.SelectedIndex = 1;
 					break;
-				case RakutenSortType.AFFILIATE_RATE_DESC:
+				case RakutenSortType.affiliateRateDesc:
 					cmbSortType.SelectedIndex = 2;
 					break;
-				case RakutenSortType.REVIEW_COUNT_ASC:
+				case RakutenSortType.reviewCountAsc:
 					cmbSortType.SelectedIndex = 3;
 					break;
-				case RakutenSortType.REVIEW_COUNT_DESC:
+				case RakutenSortType.reviewCountDesc:
 					cmbSortType.SelectedIndex = 4;
 					break;
-				case RakutenSortType.REVIEW_AVERAGE_ASC:
+				case RakutenSortType.reviewAverageAsc:
 					cmbSortType.SelectedIndex = 5;
 					break;
-				case RakutenSortType.REVIEW_AVERAGE_DESC:
+				case RakutenSortType.reviewAverageDesc:
 					cmbSortType.SelectedIndex = 6;
 					break;
-				case RakutenSortType.PRICE_ASC:
+				case RakutenSortType.itemPriceAsc:
 					cmbSortType.SelectedIndex = 7;
 					break;
-				case RakutenSortType.PRICE_DESC:
+				case RakutenSortType.itemPriceDesc:
 					cmbSortType.SelectedIndex = 8;
 					break;
-				case RakutenSortType.UPDATE_TIME_ASC:
+				case RakutenSortType.updateTimestampAsc:
 					cmbSortType.SelectedIndex = 9;
 					break;
-				case RakutenSortType.UPDATE_TIME_DESC:
+				case RakutenSortType.updateTimestampDesc:
 					cmbSortType.SelectedIndex = 10;
 					break;
 			}
@@ -429,42 +429,42 @@ namespace EvroLin.SweetMagic.control
 		/// <returns>選択されたソート種別</returns>
 		public RakutenSortType getSortType()
 		{
-			RakutenSortType selectStatus = RakutenSortType.NONE;
+			RakutenSortType selectStatus = RakutenSortType.none;
 
 			switch(this.cmbSortType.SelectedIndex)
 			{
 				case 0:
-					selectStatus = RakutenSortType.STANDARD;
+					selectStatus = RakutenSortType.standard;
 					break;
 				case 1:
-					selectStatus = RakutenSortType.AFFILIATE_RATE_ASC;
+					selectStatus = RakutenSortType.affiliateRateAsc;
 					break;
 				case 2:
-					selectStatus = RakutenSortType.AFFILIATE_RATE_DESC;
+					selectStatus = RakutenSortType.affiliateRateDesc;
 					break;
 				case 3:
-					selectStatus = RakutenSortType.REVIEW_COUNT_ASC;
+					selectStatus = RakutenSortType.reviewCountAsc;
 					break;
 				case 4:
-					selectStatus = RakutenSortType.REVIEW_COUNT_DESC;
+					selectStatus = RakutenSortType.reviewCountDesc;
 					break;
 				case 5:
-					selectStatus = RakutenSortType.REVIEW_AVERAGE_ASC;
+					selectStatus = RakutenSortType.reviewAverageAsc;
 					break;
 				case 6:
-					selectStatus = RakutenSortType.REVIEW_AVERAGE_DESC;
+					selectStatus = RakutenSortType.reviewAverageDesc;
 					break;
 				case 7:
-					selectStatus = RakutenSortType.PRICE_ASC;
+					selectStatus = RakutenSortType.itemPriceAsc;
 					break;
 				case 8:
-					selectStatus = RakutenSortType.PRICE_DESC;
+					selectStatus = RakutenSortType.itemPriceDesc;
 					break;
 				case 9:
-					selectStatus = RakutenSortType.UPDATE_TIME_ASC;
+					selectStatus = RakutenSortType.updateTimestampAsc;
 					break;
 				case 10:
-					selectStatus = RakutenSortType.UPDATE_TIME_DESC;
+					selectStatus = RakutenSortType.updateTimestampDesc;
 					break;
 			}
 
@@ -480,16 +480,16 @@ namespace EvroLin.SweetMagic.control
 		{
 			switch(carrierType)
 			{
-				case RakutenCarrierType.NONE:
+				case RakutenCarrierType.none:
 					this.cmbCarrier.SelectedIndex = -1;
 					break;
-				case RakutenCarrierType.PC:
+				case RakutenCarrierType.pc:
 					this.cmbCarrier.SelectedIndex = 0;
 					break;
-				case RakutenCarrierType.MOBILE:
+				case RakutenCarrierType.mobile:
 					this.cmbCarrier.SelectedIndex = 1;
 					break;
-				case RakutenCarrierType.SMARTPHONE:
+				case RakutenCarrierType.smartphone:
 					this.cmbCarrier.SelectedIndex = 2;
 					break;
 			}
@@ -501,18 +501,18 @@ namespace EvroLin.SweetMagic.control
 		/// <returns>選択されたキャリア種別</returns>
 		private RakutenCarrierType getCarrier()
 		{
-			RakutenCarrierType selectStatus = RakutenCarrierType.NONE;
+			RakutenCarrierType selectStatus = RakutenCarrierType.none;
 
 			switch(this.cmbCarrier.SelectedIndex)
 			{
 				case 0:
-					selectStatus = RakutenCarrierType.PC;
+					selectStatus = RakutenCarrierType.pc;
 					break;
 				case 1:
-					selectStatus = RakutenCarrierType.MOBILE;
+					selectStatus = RakutenCarrierType.mobile;
 					break;
 				case 2:
-					selectStatus = RakutenCarrierType.SMARTPHONE;
+					selectStatus = RakutenCarrierType.smartphone;
 					break;
 			}
 
@@ -528,13 +528,13 @@ namespace EvroLin.SweetMagic.control
 		{
 			switch(sex)
 			{
-				case RakutenSexType.NONE:
+				case RakutenSexType.none:
 					cmbSex.SelectedIndex = -1;
 					break;
-				case RakutenSexType.MEN:
+				case RakutenSexType.man:
 					cmbSex.SelectedIndex = 0;
 					break;
-				case RakutenSexType.WOMEN:
+				case RakutenSexType.woman:
 					cmbSex.SelectedIndex = 1;
 					break;
 			}
@@ -549,22 +549,22 @@ namespace EvroLin.SweetMagic.control
 		{
 			switch(age)
 			{
-				case RakutenAgeType.NONE:
+				case RakutenAgeType.none:
 					cmbAge.SelectedIndex = -1;
 					break;
-				case RakutenAgeType.TEENS:
+				case RakutenAgeType.age10:
 					cmbAge.SelectedIndex = 0;
 					break;
-				case RakutenAgeType.TWENTIES:
+				case RakutenAgeType.age20:
 					cmbAge.SelectedIndex = 1;
 					break;
-				case RakutenAgeType.THIRTIES:
+				case RakutenAgeType.age30:
 					cmbAge.SelectedIndex = 2;
 					break;
-				case RakutenAgeType.FOURTIES:
+				case RakutenAgeType.age40:
 					cmbAge.SelectedIndex = 3;
 					break;
-				case RakutenAgeType.OVER50:
+				case RakutenAgeType.age50:
 					cmbAge.SelectedIndex = 4;
 					break;
 			}
@@ -576,24 +576,24 @@ namespace EvroLin.SweetMagic.control
 		/// <returns>選択された年代</returns>
 		private RakutenAgeType getAge()
 		{
-			RakutenAgeType selectStatus = RakutenAgeType.NONE;
+			RakutenAgeType selectStatus = RakutenAgeType.none;
 
 			switch(this.cmbAge.SelectedIndex)
 			{
 				case 0:
-					selectStatus = RakutenAgeType.TEENS;
+					selectStatus = RakutenAgeType.age10;
 					break;
 				case 1:
-					selectStatus = RakutenAgeType.TWENTIES;
+					selectStatus = RakutenAgeType.age20;
 					break;
 				case 2:
-					selectStatus = RakutenAgeType.THIRTIES;
+					selectStatus = RakutenAgeType.age30;
 					break;
 				case 3:
-					selectStatus = RakutenAgeType.FOURTIES;
+					selectStatus = RakutenAgeType.age40;
 					break;
 				case 4:
-					selectStatus = RakutenAgeType.OVER50;
+					selectStatus = RakutenAgeType.age50;
 					break;
 			}
 
@@ -606,15 +606,15 @@ namespace EvroLin.SweetMagic.control
 		/// <returns>選択された性別</returns>
 		private RakutenSexType getSexType()
 		{
-			RakutenSexType selectStatus = RakutenSexType.NONE;
+			RakutenSexType selectStatus = RakutenSexType.none;
 
 			switch(this.cmbSex.SelectedIndex)
 			{
 				case 0:
-					selectStatus = RakutenSexType.MEN;
+					selectStatus = RakutenSexType.man;
 					break;
 				case 1:
-					selectStatus = RakutenSexType.WOMEN;
+					selectStatus = RakutenSexType.woman;
 					break;
 			}
 
