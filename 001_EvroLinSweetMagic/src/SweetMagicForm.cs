@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using EvroLin.SweetMagic.core;
 using EvroLin.SweetMagic.data;
 using EvroLin.SweetMagic.utils;
 
@@ -31,7 +32,81 @@ namespace EvroLin.SweetMagic {
 		#endregion
 
 		#region イベントハンドラ
+		private void mnuNewQueryTemplate_Click(object sender, EventArgs e) {
+			CondTypeSelectForm typeForm = new CondTypeSelectForm();
+			if (typeForm.ShowDialog(this) == DialogResult.OK) {
+				SearchFormBase searchForm = createSearchForm(typeForm.queryType, null);
+				searchForm.onConditionSave = new SweetMagicDelegates.SweetMagicConditionSaveDelegate(saveNewQueryTemplate);
+				searchForm.ShowDialog(this);
+			}
+		}
+		/// <summary>
+		/// A template item opens the search form on the loaded template and saves back into it.
+		/// </summary>
 		private void queryTemplateMenuItem_Click(object sender, EventArgs e) {
+			SweetMagicQueryTemplate template = (SweetMagicQueryTemplate)((ToolStripItem)sender).Tag;
+			try {
+				template.loadFromFile();
+			} catch (Exception ex) {
+				MessageDlgUtil.ShowErrorMessage(this, "テンプレートの読み込みに失敗しました。（原因：" + ex.Message + "）");
+				return;
+			}
+			SearchFormBase searchForm = createSearchForm(template.query.queryType, template.query);
+			searchForm.onConditionSave = delegate(object form, SweetMagicQuery query) {
+				template.query = query;
+				template.templateName = query.queryName;
+				return saveTemplate((Form)form, template.save, template.menuItem, template.templateName);
+			};
+			searchForm.ShowDialog(this);
+		}
+		private static SearchFormBase createSearchForm(SweetMagicQueryType queryType, SweetMagicQuery query) {
+			switch (queryType) {
+			case SweetMagicQueryType.rakuten:
+				return new RakutenSearchForm(query);
+			case SweetMagicQueryType.rakuten_books:
+				return new RakutenBooksSearchForm(query);
+			default:
+				return new AmazonSearchForm(query);
+			}
+		}
+		private bool saveNewQueryTemplate(object sender, SweetMagicQuery query) {
+			SelectCategoryDlg categoryDlg = new SelectCategoryDlg(sweetMagic.rootQueryCategory);
+			if (categoryDlg.ShowDialog((Form)sender) != DialogResult.OK) {
+				return false;
+			}
+			SweetMagicQueryTemplate template = new SweetMagicQueryTemplate();
+			template.templateName = query.queryName;
+			template.query = query;
+			template.category = categoryDlg.queryCategory;
+			template.fileName = templateFileName("query");
+			if (!saveTemplate((Form)sender, template.save, null, null)) {
+				return false;
+			}
+			template.category.templates.Add(template);
+			MenuUtils.addQueryTemplateMenu(template, template.category);
+			return true;
+		}
+		/// <summary>
+		/// Saves a template (database row and file) and renames its menu item, if it has one.
+		/// </summary>
+		private static bool saveTemplate(Form owner, Action save, ToolStripItem menuItem, string templateName) {
+			try {
+				save();
+			} catch (Exception ex) {
+				MessageDlgUtil.ShowErrorMessage(owner, "テンプレートの保存に失敗しました。（原因：" + ex.Message + "）");
+				return false;
+			}
+			if (menuItem != null) {
+				menuItem.Text = templateName;
+			}
+			return true;
+		}
+		/// <summary>
+		/// A new template file beside the settings database, numbered so that it is unused.
+		/// </summary>
+		private static string templateFileName(string kind) {
+			string databasePath = new SQLiteLogic().getDataBasePath();
+			return SaveFileUtils.getTemplateFileName(databasePath.Substring(0, databasePath.LastIndexOf('\\') + 1) + kind + ".swmt");
 		}
 		private void contentTemplateMenuItem_Click(object sender, EventArgs e) {
 		}
@@ -52,8 +127,9 @@ namespace EvroLin.SweetMagic {
 		/// <summary>
 		/// A template menu with its fixed commands and the separator before the category items.
 		/// </summary>
-		private ToolStripMenuItem createTemplateMenu(string text, SelectCategoryMode mode) {
+		private ToolStripMenuItem createTemplateMenu(string text, SelectCategoryMode mode, EventHandler newTemplate) {
 			ToolStripMenuItem menu = new ToolStripMenuItem(text);
+			menu.DropDownItems.Add(new ToolStripMenuItem("新規作成(&N)...", null, newTemplate));
 			ToolStripMenuItem editCategory = new ToolStripMenuItem("カテゴリの管理(&E)...", null, new EventHandler(this.mnuEditCategory_Click));
 			editCategory.Tag = mode;
 			menu.DropDownItems.Add(editCategory);
@@ -64,9 +140,9 @@ namespace EvroLin.SweetMagic {
 			MenuStrip menuStrip = new MenuStrip();
 			ToolStripMenuItem mnuFile = new ToolStripMenuItem("ファイル(&F)");
 			mnuFile.DropDownItems.Add(new ToolStripMenuItem("終了(&X)", null, new EventHandler(this.mnuExit_Click)));
-			this.mnuQueryTemplate = createTemplateMenu("データテンプレート(&D)", SelectCategoryMode.query);
-			this.mnuContentTemplate = createTemplateMenu("コンテンツテンプレート(&C)", SelectCategoryMode.content);
-			this.mnuCSVTemplate = createTemplateMenu("CSVテンプレート(&V)", SelectCategoryMode.csv);
+			this.mnuQueryTemplate = createTemplateMenu("データテンプレート(&D)", SelectCategoryMode.query, new EventHandler(this.mnuNewQueryTemplate_Click));
+			this.mnuContentTemplate = createTemplateMenu("コンテンツテンプレート(&C)", SelectCategoryMode.content, null);
+			this.mnuCSVTemplate = createTemplateMenu("CSVテンプレート(&V)", SelectCategoryMode.csv, null);
 			ToolStripMenuItem mnuTool = new ToolStripMenuItem("ツール(&T)");
 			mnuTool.DropDownItems.Add(new ToolStripMenuItem("オプション(&O)...", null, new EventHandler(this.mnuOption_Click)));
 			menuStrip.Items.AddRange(new ToolStripItem[] { mnuFile, this.mnuQueryTemplate, this.mnuContentTemplate, this.mnuCSVTemplate, mnuTool });

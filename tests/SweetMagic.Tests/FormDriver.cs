@@ -36,7 +36,11 @@ namespace SweetMagic.Tests
         /// </summary>
         public static void Click(object form, string handler)
         {
-            MethodInfo method = form.GetType().GetMethod(handler, Member);
+            MethodInfo method = null;
+            for (Type type = form.GetType(); method == null; type = type.BaseType)
+            {
+                method = type.GetMethod(handler, Member);
+            }
             try
             {
                 method.Invoke(form, new object[] { null, EventArgs.Empty });
@@ -73,29 +77,52 @@ namespace SweetMagic.Tests
         }
 
         /// <summary>
-        /// Runs action while a timer hands each form that opens, once, to answer.
+        /// Runs action while a timer hands each form that opens, once, to answer. A failed
+        /// answer, or a form still open ten seconds after its answer, closes every open form and
+        /// fails the run.
         /// </summary>
         public static void WithDialogs(Action action, Action<Form> answer)
         {
-            HashSet<Form> seen = new HashSet<Form>();
+            Dictionary<Form, int> answered = new Dictionary<Form, int>();
             Exception failure = null;
+            int ticks = 0;
             Timer timer = new Timer();
             timer.Interval = 50;
             timer.Tick += delegate
             {
+                ticks++;
                 foreach (Form form in new List<Form>(OpenForms()))
                 {
-                    if (form.Visible && seen.Add(form))
+                    if (!form.Visible)
                     {
-                        try
+                        continue;
+                    }
+                    if (!answered.ContainsKey(form))
+                    {
+                        answered[form] = ticks;
+                        // Posted, so that a dialog the answer opens runs outside this tick.
+                        form.BeginInvoke((MethodInvoker)delegate
                         {
-                            answer(form);
-                        }
-                        catch (Exception ex)
-                        {
-                            failure = failure ?? ex;
-                            form.Close();
-                        }
+                            try
+                            {
+                                answer(form);
+                            }
+                            catch (Exception ex)
+                            {
+                                failure = failure ?? ex;
+                            }
+                        });
+                    }
+                    else if (ticks - answered[form] > 200)
+                    {
+                        failure = failure ?? new InvalidOperationException(form.GetType().Name + " stayed open: " + form.Text);
+                    }
+                }
+                if (failure != null)
+                {
+                    foreach (Form form in new List<Form>(OpenForms()))
+                    {
+                        form.Close();
                     }
                 }
             };

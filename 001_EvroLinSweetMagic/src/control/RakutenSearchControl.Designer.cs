@@ -136,10 +136,10 @@ namespace EvroLin.SweetMagic.control
 				}
 
 				//取得件数の確認
-				if(this.numCount.Value < 1 && this.numCount.Value > 30)
+				if(this.numCount.Value < 1 || this.numCount.Value > 30)
 				{
 					MessageDlgUtil.ShowErrorMessage(this, "取得件数の値が不正です。");
-					this.numMinPage.Focus();
+					this.numCount.Focus();
 					return false;
 				}
 
@@ -204,23 +204,23 @@ namespace EvroLin.SweetMagic.control
 		public void setForm( RakutenSearchQuery cond )
 		{
 			//情報が保持されている場合は処理する
-			if(this.targetCondition != null)
+			if(cond != null)
 			{
 				//検索種別を設定する
 				this.setSearchType( cond.searchType );
 
 				//ジャンル情報
-				if(this.targetCondition.genreInfo != null)
+				if(cond.genreInfo != null)
 				{
-					this.txtGenreId.Text = this.targetCondition.genreInfo.genreName;
-					this.selectGenreInfo = this.targetCondition.genreInfo;
+					this.txtGenreId.Text = cond.genreInfo.genreName;
+					this.selectGenreInfo = cond.genreInfo;
 				}
 
 				this.numMinPage.Value = cond.minPage;
 				this.numMaxPage.Value = cond.maxPage;
 
 				//キャリアの設定
-				this.setCarrier( targetCondition.carrier );
+				this.setCarrier( cond.carrier );
 
 				//検索種別に合わせて画面のデータを更新する
 				switch(cond.searchType)
@@ -230,21 +230,21 @@ namespace EvroLin.SweetMagic.control
 						//商品検索の場合
 
 						//キーワードの設定
-						this.txtKeyword.Text = targetCondition.keyword;
-						this.chkOrFlag.Checked = targetCondition.orFlag;
-						this.txtItemCode.Text = targetCondition.itemCode;
-						this.txtShopCode.Text = targetCondition.shopCode;
-						if(this.targetCondition.maxPrice != -1)
+						this.txtKeyword.Text = cond.keyword;
+						this.chkOrFlag.Checked = cond.orFlag;
+						this.txtItemCode.Text = cond.itemCode;
+						this.txtShopCode.Text = cond.shopCode;
+						if(cond.maxPrice != -1)
 						{
-							this.txtMaxPrice.Text = targetCondition.maxPrice.ToString();
+							this.txtMaxPrice.Text = cond.maxPrice.ToString();
 						}
-						if(this.targetCondition.minPrice != -1)
+						if(cond.minPrice != -1)
 						{
-							this.txtMinPrice.Text = targetCondition.minPrice.ToString();
+							this.txtMinPrice.Text = cond.minPrice.ToString();
 						}
 						//ソート種別の設定
-						this.setSortType( targetCondition.sort );
-						this.chkAvailability.Checked = targetCondition.availability;
+						this.setSortType( cond.sort );
+						this.chkAvailability.Checked = cond.availability;
 
 						this.numCount.Value = cond.count;
 						break;

@@ -882,7 +882,7 @@ namespace EvroLin.SweetMagic.rakuten {
 						} catch {
 							throw new SweetMagicException("楽天市場インプットデータファイルエラー(code:20603)");
 						}
-						if ( query.count < 1 && query.count > 30) {
+						if ( query.count < 1 || query.count > 30) {
 							throw new SweetMagicException("楽天市場インプットデータファイルエラー(code:20604)");
 						}
 					}
@@ -1104,7 +1104,7 @@ namespace EvroLin.SweetMagic.rakuten {
 					} catch {
 						throw new SweetMagicException("楽天市場インプットデータファイルエラー(code:20603)");
 					}
-					if ( query.count < 1 && query.count > 30) {
+					if ( query.count < 1 || query.count > 30) {
 						throw new SweetMagicException("楽天市場インプットデータファイルエラー(code:20604)");
 					}
 				}
@@ -1313,21 +1313,21 @@ namespace EvroLin.SweetMagic.rakuten {
 					throw new SweetMagicException("最大価格は最小価格よりも大きな値を指定してください。");
 				}
 				// 最少ページの値は1～100の値を指定
-				if ( query.minPage < 1 && query.minPage > 100) {
+				if ( query.minPage < 1 || query.minPage > 100) {
 					throw new SweetMagicException("取得ページの値が不正です。");
 				}
 				// 最大ページの値は1～100の値を指定
-				if ( query.maxPage < 1 && query.maxPage > 100) {
+				if ( query.maxPage < 1 || query.maxPage > 100) {
 					throw new SweetMagicException("取得ページの値が不正です。");
 				}
 			}
 			else if ( query.searchType == RakutenSearchType.rankingSearch) {
 				// 最少ページの値は1～34の値を指定
-				if ( query.minPage < 1 && query.minPage > 34) {
+				if ( query.minPage < 1 || query.minPage > 34) {
 					throw new SweetMagicException("取得ページの値が不正です。");
 				}
 				// 最大ページの値は1～34の値を指定
-				if ( query.maxPage < 1 && query.maxPage > 34) {
+				if ( query.maxPage < 1 || query.maxPage > 34) {
 					throw new SweetMagicException("取得ページの値が不正です。");
 				}
 				// キャリアは楽天公式の場合はスマートフォン以外を指定可能、アフィリエイトの場合はPCとモバイルのみ指定可能
