@@ -852,11 +852,18 @@ namespace EvroLin.SweetMagic
 
             if (keyList.Contains(memberInfo) == false)
             {
-                // Answering Yes registers the member in keyList, so CSVCondDlg receives it among
-                // the keys.
+                // Answering Yes makes the member a key as mnuKeySet_Click does (isKey, keyList and
+                // icons), so CSVCondDlg receives it among the keys and it can be released later.
                 if(MessageDlgUtil.ShowConfirmMessage(this, "選択した項目はキー設定されていません。キー設定を行いますか？")== DialogResult.Yes)
                 {
+                    memberInfo.isKey = true;
                     keyList.Add(memberInfo);
+                    setMemberImageIndex(memberInfo, treeArgs.SelectedNode);
+                    TreeNode csvNode = getCSVMemberTreeNode(memberInfo);
+                    if (csvNode != null)
+                    {
+                        setMemberImageIndex(memberInfo, csvNode);
+                    }
                 }
                 else
                 {

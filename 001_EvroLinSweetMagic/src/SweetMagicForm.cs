@@ -45,10 +45,7 @@ namespace EvroLin.SweetMagic {
 		/// </summary>
 		private void queryTemplateMenuItem_Click(object sender, EventArgs e) {
 			SweetMagicQueryTemplate template = (SweetMagicQueryTemplate)((ToolStripItem)sender).Tag;
-			try {
-				template.loadFromFile();
-			} catch (Exception ex) {
-				MessageDlgUtil.ShowErrorMessage(this, "テンプレートの読み込みに失敗しました。（原因：" + ex.Message + "）");
+			if (!loadTemplate(template.isLoad, template.loadFromFile)) {
 				return;
 			}
 			SearchFormBase searchForm = createSearchForm(template.query.queryType, template.query);
@@ -108,9 +105,108 @@ namespace EvroLin.SweetMagic {
 			string databasePath = new SQLiteLogic().getDataBasePath();
 			return SaveFileUtils.getTemplateFileName(databasePath.Substring(0, databasePath.LastIndexOf('\\') + 1) + kind + ".swmt");
 		}
+		private void mnuNewContentTemplate_Click(object sender, EventArgs e) {
+			ContentEditDlg dlg = new ContentEditDlg();
+			dlg.onContentsSave = new SweetMagicDelegates.SweetMagicContentsSaveDelegate(saveNewContentTemplate);
+			dlg.ShowDialog(this);
+		}
 		private void contentTemplateMenuItem_Click(object sender, EventArgs e) {
+			SweetMagicContentTemplate template = (SweetMagicContentTemplate)((ToolStripItem)sender).Tag;
+			if (!loadTemplate(template.isLoad, template.loadFromFile)) {
+				return;
+			}
+			ContentEditDlg dlg = new ContentEditDlg(template);
+			dlg.onContentsSave = delegate(object form, SweetMagicContentInfo contentsInfo) {
+				template.contentsInfo = contentsInfo;
+				template.templateName = contentsInfo.contentName;
+				return saveTemplate((Form)form, template.save, template.menuItem, template.templateName);
+			};
+			dlg.ShowDialog(this);
+		}
+		private bool saveNewContentTemplate(object sender, SweetMagicContentInfo contentsInfo) {
+			SelectCategoryDlg categoryDlg = new SelectCategoryDlg(sweetMagic.rootContentCategory);
+			if (categoryDlg.ShowDialog((Form)sender) != DialogResult.OK) {
+				return false;
+			}
+			SweetMagicContentTemplate template = new SweetMagicContentTemplate();
+			template.templateName = contentsInfo.contentName;
+			template.contentsInfo = contentsInfo;
+			template.category = categoryDlg.contentCategory;
+			template.contentFileName = templateFileName("content");
+			template.isLoad = true;
+			if (!saveTemplate((Form)sender, template.save, null, null)) {
+				return false;
+			}
+			template.category.templates.Add(template);
+			MenuUtils.addContentTemplateMenu(template, template.category);
+			return true;
+		}
+		private void mnuNewCSVTemplate_Click(object sender, EventArgs e) {
+			CSVSetDlg dlg = new CSVSetDlg();
+			dlg.onCSVSave = new SweetMagicDelegates.SweetMagicCSVSaveDelegate(saveNewCSVTemplate);
+			dlg.ShowDialog(this);
 		}
 		private void csvTemplateMenuItem_Click(object sender, EventArgs e) {
+			SweetMagicCSVTemplate template = (SweetMagicCSVTemplate)((ToolStripItem)sender).Tag;
+			if (!loadTemplate(template.isLoad, template.loadFromFile)) {
+				return;
+			}
+			CSVSetDlg dlg = new CSVSetDlg(template);
+			dlg.onCSVSave = delegate(object form, SweetMagicCSVDefine csvDefine) {
+				template.csvDefine = csvDefine;
+				template.templateName = csvDefine.csvName;
+				return saveTemplate((Form)form, template.save, template.menuItem, template.templateName);
+			};
+			dlg.ShowDialog(this);
+		}
+		private bool saveNewCSVTemplate(object sender, SweetMagicCSVDefine csvDefine) {
+			SelectCategoryDlg categoryDlg = new SelectCategoryDlg(sweetMagic.rootCSVCategory);
+			if (categoryDlg.ShowDialog((Form)sender) != DialogResult.OK) {
+				return false;
+			}
+			SweetMagicCSVTemplate template = new SweetMagicCSVTemplate();
+			template.templateName = csvDefine.csvName;
+			template.csvDefine = csvDefine;
+			template.category = categoryDlg.csvCategory;
+			template.fileName = templateFileName("csv");
+			template.isLoad = true;
+			if (!saveTemplate((Form)sender, template.save, null, null)) {
+				return false;
+			}
+			template.category.templates.Add(template);
+			MenuUtils.addCSVTemplateMenu(template, template.category);
+			return true;
+		}
+		/// <summary>
+		/// Reads a template file the first time its item is used.
+		/// </summary>
+		private bool loadTemplate(bool isLoad, Action loadFromFile) {
+			try {
+				if (!isLoad) {
+					loadFromFile();
+				}
+				return true;
+			} catch (Exception ex) {
+				MessageDlgUtil.ShowErrorMessage(this, "テンプレートの読み込みに失敗しました。（原因：" + ex.Message + "）");
+				return false;
+			}
+		}
+		private void mnuNewProject_Click(object sender, EventArgs e) {
+			new SweetMagicProjectForm().ShowDialog(this);
+		}
+		private void mnuOpenProject_Click(object sender, EventArgs e) {
+			OpenFileDialog fileDialog = CommonDialogUtils.createOpenFileDialog("プロジェクトを開く", SweetMagicConstants.dialogFilter_project, "", false);
+			if (fileDialog.ShowDialog(this) != DialogResult.OK) {
+				return;
+			}
+			SweetMagicProjectInfo projectInfo = new SweetMagicProjectInfo();
+			try {
+				projectInfo.loadFromFile(fileDialog.FileName);
+			} catch (Exception ex) {
+				MessageDlgUtil.ShowErrorMessage(this, "プロジェクトの読み込みに失敗しました。（原因：" + ex.Message + "）");
+				return;
+			}
+			new SweetMagicProjectForm(projectInfo).ShowDialog(this);
 		}
 		private void mnuEditCategory_Click(object sender, EventArgs e) {
 			new EditTemplateList(sweetMagic, (SelectCategoryMode)((ToolStripItem)sender).Tag).ShowDialog(this);
@@ -139,10 +235,13 @@ namespace EvroLin.SweetMagic {
 		private void InitializeComponent() {
 			MenuStrip menuStrip = new MenuStrip();
 			ToolStripMenuItem mnuFile = new ToolStripMenuItem("ファイル(&F)");
+			mnuFile.DropDownItems.Add(new ToolStripMenuItem("新規プロジェクト(&N)...", null, new EventHandler(this.mnuNewProject_Click)));
+			mnuFile.DropDownItems.Add(new ToolStripMenuItem("プロジェクトを開く(&O)...", null, new EventHandler(this.mnuOpenProject_Click)));
+			mnuFile.DropDownItems.Add(new ToolStripSeparator());
 			mnuFile.DropDownItems.Add(new ToolStripMenuItem("終了(&X)", null, new EventHandler(this.mnuExit_Click)));
 			this.mnuQueryTemplate = createTemplateMenu("データテンプレート(&D)", SelectCategoryMode.query, new EventHandler(this.mnuNewQueryTemplate_Click));
-			this.mnuContentTemplate = createTemplateMenu("コンテンツテンプレート(&C)", SelectCategoryMode.content, null);
-			this.mnuCSVTemplate = createTemplateMenu("CSVテンプレート(&V)", SelectCategoryMode.csv, null);
+			this.mnuContentTemplate = createTemplateMenu("コンテンツテンプレート(&C)", SelectCategoryMode.content, new EventHandler(this.mnuNewContentTemplate_Click));
+			this.mnuCSVTemplate = createTemplateMenu("CSVテンプレート(&V)", SelectCategoryMode.csv, new EventHandler(this.mnuNewCSVTemplate_Click));
 			ToolStripMenuItem mnuTool = new ToolStripMenuItem("ツール(&T)");
 			mnuTool.DropDownItems.Add(new ToolStripMenuItem("オプション(&O)...", null, new EventHandler(this.mnuOption_Click)));
 			menuStrip.Items.AddRange(new ToolStripItem[] { mnuFile, this.mnuQueryTemplate, this.mnuContentTemplate, this.mnuCSVTemplate, mnuTool });

@@ -171,11 +171,11 @@ namespace EvroLin.SweetMagic
                     }
                 }
 
-                // A duplicate name stops the add unless the confirmation returns OK. Otherwise an
-                // error is shown and nothing is added.
+                // A duplicate name stops the add unless the user answers Yes. Otherwise an error
+                // is shown and nothing is added.
                 if (nameResult == false)
                 {
-                    if (MessageDlgUtil.ShowConfirmMessage(this, "同じ名称の条件が既に存在します。名称を変更しますか？") != DialogResult.OK)
+                    if (MessageDlgUtil.ShowConfirmMessage(this, "同じ名称の条件が既に存在します。名称を変更しますか？") != DialogResult.Yes)
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "同じ条件名を指定することはできません。");
                         return;
