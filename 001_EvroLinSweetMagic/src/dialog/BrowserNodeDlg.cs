@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
 using EvroLin.SweetMagic.amazon;
 using EvroLin.SweetMagic.amazon.data;
@@ -15,7 +14,7 @@ namespace EvroLin.SweetMagic.dialog {
 	/// The tree is SweetMagicControl.browseNodeList. A node not yet browsed gets its children from
 	/// BrowseNodeLookup when it is expanded or selected, and they are stored with AmazonLogic.
 	/// </summary>
-	public class BrowserNodeDlg : Form {
+	public class BrowserNodeDlg : BrowseTreeDlg {
 		#region プロパティ定義
 		/// <summary>
 		/// 選択されたブラウズノード（OK時は必ず設定される）
@@ -24,8 +23,8 @@ namespace EvroLin.SweetMagic.dialog {
 		#endregion
 
 		#region コンストラクタ
-		public BrowserNodeDlg(BrowserNodeInfo selectBrowserNode) {
-			InitializeComponent();
+		public BrowserNodeDlg(BrowserNodeInfo selectBrowserNode)
+			: base("ブラウズノード選択", "ブラウズノードを選択してください。") {
 			this.selectBrowserNode = selectBrowserNode;
 			foreach (BrowserNodeInfo info in SweetMagicControl.getInstance().browseNodeList) {
 				this.addNode(this.treeView.Nodes, info);
@@ -62,7 +61,7 @@ namespace EvroLin.SweetMagic.dialog {
 		/// children it already holds are therefore not added again. On an error the node stays
 		/// unbrowsed.
 		/// </summary>
-		private void browse(TreeNode node) {
+		protected override void browse(TreeNode node) {
 			BrowserNodeInfo info = (BrowserNodeInfo)node.Tag;
 			if (info.isBrowsing) {
 				return;
@@ -94,62 +93,9 @@ namespace EvroLin.SweetMagic.dialog {
 		#endregion
 
 		#region イベントハンドラ
-		private void treeView_BeforeExpand(object sender, TreeViewCancelEventArgs e) {
-			this.browse(e.Node);
-			// After a failed fetch only the dummy would open, so the node stays closed.
-			e.Cancel = e.Node.Nodes.ContainsKey(DUMMY);
+		protected override void select(object tag) {
+			this.selectBrowserNode = (BrowserNodeInfo)tag;
 		}
-		private void treeView_AfterSelect(object sender, TreeViewEventArgs e) {
-			this.browse(e.Node);
-		}
-		private void btnOK_Click(object sender, EventArgs e) {
-			if (this.treeView.SelectedNode == null) {
-				MessageDlgUtil.ShowErrorMessage(this, "ブラウズノードを選択してください。");
-				this.DialogResult = DialogResult.None;
-				return;
-			}
-			this.selectBrowserNode = (BrowserNodeInfo)this.treeView.SelectedNode.Tag;
-		}
-		#endregion
-
-		#region 画面レイアウト
-		private void InitializeComponent() {
-			this.treeView = new TreeView();
-			this.treeView.HideSelection = false;
-			this.treeView.Location = new Point(12, 12);
-			this.treeView.Size = new Size(360, 350);
-			this.treeView.BeforeExpand += new TreeViewCancelEventHandler(this.treeView_BeforeExpand);
-			this.treeView.AfterSelect += new TreeViewEventHandler(this.treeView_AfterSelect);
-			this.btnOK = new Button();
-			this.btnOK.DialogResult = DialogResult.OK;
-			this.btnOK.Location = new Point(196, 375);
-			this.btnOK.Size = new Size(85, 27);
-			this.btnOK.Text = "OK";
-			this.btnOK.Click += new EventHandler(this.btnOK_Click);
-			Button btnCancel = new Button();
-			btnCancel.DialogResult = DialogResult.Cancel;
-			btnCancel.Location = new Point(287, 375);
-			btnCancel.Size = new Size(85, 27);
-			btnCancel.Text = "キャンセル";
-			this.Controls.AddRange(new Control[] { this.treeView, this.btnOK, btnCancel });
-			this.AcceptButton = this.btnOK;
-			this.CancelButton = btnCancel;
-			this.ClientSize = new Size(384, 414);
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
-			this.Text = "ブラウズノード選択";
-		}
-		#endregion
-
-		#region フィールド定義
-		/// <summary>
-		/// Key of the placeholder child under a node not yet browsed.
-		/// </summary>
-		private const string DUMMY = "dummy";
-		private TreeView treeView;
-		private Button btnOK;
 		#endregion
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
 using EvroLin.SweetMagic.core;
 using EvroLin.SweetMagic.data;
@@ -17,7 +16,7 @@ namespace EvroLin.SweetMagic.dialog {
 	/// A genre not yet browsed gets its children from the genre search when it is expanded or
 	/// selected, and they are stored with SQLiteRakutenLogic.
 	/// </summary>
-	public class GenreInfoDlg : Form {
+	public class GenreInfoDlg : BrowseTreeDlg {
 		#region プロパティ定義
 		/// <summary>
 		/// 選択されたジャンル（OK時は必ず設定される）
@@ -38,8 +37,8 @@ namespace EvroLin.SweetMagic.dialog {
 		public GenreInfoDlg(RakutenGenreInfo selectGenreInfo, BooksItemType condType)
 			: this(selectGenreInfo, (BooksItemType?)condType) {
 		}
-		private GenreInfoDlg(RakutenGenreInfo selectGenreInfo, BooksItemType? condType) {
-			InitializeComponent();
+		private GenreInfoDlg(RakutenGenreInfo selectGenreInfo, BooksItemType? condType)
+			: base("ジャンル選択", "ジャンルを選択してください。") {
 			this.selectGenreInfo = selectGenreInfo;
 			this.condType = condType;
 			SweetMagicControl sweetMagic = SweetMagicControl.getInstance();
@@ -76,7 +75,7 @@ namespace EvroLin.SweetMagic.dialog {
 		/// and its stored children come back unbrowsed; children it already holds are therefore
 		/// not added again. On an error the genre stays unbrowsed.
 		/// </summary>
-		private void browse(TreeNode node) {
+		protected override void browse(TreeNode node) {
 			RakutenGenreInfo genre = (RakutenGenreInfo)node.Tag;
 			if (genre.isBrowsing) {
 				return;
@@ -112,66 +111,16 @@ namespace EvroLin.SweetMagic.dialog {
 		#endregion
 
 		#region イベントハンドラ
-		private void treeView_BeforeExpand(object sender, TreeViewCancelEventArgs e) {
-			this.browse(e.Node);
-			// After a failed fetch only the dummy would open, so the node stays closed.
-			e.Cancel = e.Node.Nodes.ContainsKey(DUMMY);
-		}
-		private void treeView_AfterSelect(object sender, TreeViewEventArgs e) {
-			this.browse(e.Node);
-		}
-		private void btnOK_Click(object sender, EventArgs e) {
-			if (this.treeView.SelectedNode == null) {
-				MessageDlgUtil.ShowErrorMessage(this, "ジャンルを選択してください。");
-				this.DialogResult = DialogResult.None;
-				return;
-			}
-			this.selectGenreInfo = (RakutenGenreInfo)this.treeView.SelectedNode.Tag;
-		}
-		#endregion
-
-		#region 画面レイアウト
-		private void InitializeComponent() {
-			this.treeView = new TreeView();
-			this.treeView.HideSelection = false;
-			this.treeView.Location = new Point(12, 12);
-			this.treeView.Size = new Size(360, 350);
-			this.treeView.BeforeExpand += new TreeViewCancelEventHandler(this.treeView_BeforeExpand);
-			this.treeView.AfterSelect += new TreeViewEventHandler(this.treeView_AfterSelect);
-			this.btnOK = new Button();
-			this.btnOK.DialogResult = DialogResult.OK;
-			this.btnOK.Location = new Point(196, 375);
-			this.btnOK.Size = new Size(85, 27);
-			this.btnOK.Text = "OK";
-			this.btnOK.Click += new EventHandler(this.btnOK_Click);
-			Button btnCancel = new Button();
-			btnCancel.DialogResult = DialogResult.Cancel;
-			btnCancel.Location = new Point(287, 375);
-			btnCancel.Size = new Size(85, 27);
-			btnCancel.Text = "キャンセル";
-			this.Controls.AddRange(new Control[] { this.treeView, this.btnOK, btnCancel });
-			this.AcceptButton = this.btnOK;
-			this.CancelButton = btnCancel;
-			this.ClientSize = new Size(384, 414);
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
-			this.Text = "ジャンル選択";
+		protected override void select(object tag) {
+			this.selectGenreInfo = (RakutenGenreInfo)tag;
 		}
 		#endregion
 
 		#region フィールド定義
 		/// <summary>
-		/// Key of the placeholder child under a genre not yet browsed.
-		/// </summary>
-		private const string DUMMY = "dummy";
-		/// <summary>
 		/// null for Ichiba; for Books the item type whose API does the genre search.
 		/// </summary>
 		private BooksItemType? condType;
-		private TreeView treeView;
-		private Button btnOK;
 		#endregion
 	}
 }
