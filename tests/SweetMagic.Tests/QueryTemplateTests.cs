@@ -6,6 +6,7 @@ using EvroLin.SweetMagic.amazon.data;
 using EvroLin.SweetMagic.core;
 using EvroLin.SweetMagic.data;
 using EvroLin.SweetMagic.dialog;
+using EvroLin.SweetMagic.rakuten;
 using EvroLin.SweetMagic.rakuten.data;
 using Xunit;
 
@@ -72,21 +73,27 @@ namespace SweetMagic.Tests
             stored[2].loadFromFile();
             Assert.Equal(SweetMagicQueryType.rakuten_books, stored[2].query.queryType);
 
-            SweetMagicQueryTemplate template = SweetMagicControl.getInstance().rootQueryCategory.templates[1];
-            FormDriver.WithDialogs(() => template.menuItem.PerformClick(), form =>
+            Type[] forms = { typeof(AmazonSearchForm), typeof(RakutenSearchForm), typeof(RakutenBooksSearchForm) };
+            for (int kind = 0; kind < 3; kind++)
             {
-                Assert.IsType<RakutenSearchForm>(form);
-                object control = FormDriver.Get<object>(form, "searchControl");
-                Assert.Equal("Magic", FormDriver.Get<TextBox>(control, "txtKeyword").Text);
-                FormDriver.SetText(control, "txtKeyword", "Cheese");
-                FormDriver.SetText(form, "txtQueryName", "ichiba cheese");
-                FormDriver.ClickOK(form, "btnOK_Click");
-            });
-            Assert.Equal("ichiba cheese", template.menuItem.Text);
-            SweetMagicQueryTemplate reread = new SweetMagicLogic(option).getQueryTemplate().templates[1];
-            Assert.Equal("ichiba cheese", reread.templateName);
-            reread.loadFromFile();
-            Assert.Equal("Cheese", reread.query.rakutenCondition.keyword);
+                SweetMagicQueryTemplate template = SweetMagicControl.getInstance().rootQueryCategory.templates[kind];
+                FormDriver.WithDialogs(() => template.menuItem.PerformClick(), form =>
+                {
+                    Assert.IsType(forms[kind], form);
+                    object control = FormDriver.Get<object>(form, "searchControl");
+                    Assert.Equal("Magic", FormDriver.Get<TextBox>(control, "txtKeyword").Text);
+                    FormDriver.SetText(control, "txtKeyword", "Cheese");
+                    FormDriver.SetText(form, "txtQueryName", "cheese " + kind);
+                    FormDriver.ClickOK(form, "btnOK_Click");
+                });
+                Assert.Equal("cheese " + kind, template.menuItem.Text);
+            }
+            stored = new SweetMagicLogic(option).getQueryTemplate().templates;
+            Assert.Equal(new[] { "cheese 0", "cheese 1", "cheese 2" }, stored.ConvertAll(t => t.templateName));
+            stored[1].loadFromFile();
+            Assert.Equal("Cheese", stored[1].query.rakutenCondition.keyword);
+            stored[2].loadFromFile();
+            Assert.Equal("Cheese", ((BooksSearchQuery)stored[2].query.booksCondition).keyword);
         }
 
         [Fact]
