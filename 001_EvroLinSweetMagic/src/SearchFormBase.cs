@@ -53,6 +53,10 @@ namespace EvroLin.SweetMagic {
 				MessageDlgUtil.ShowErrorMessage(this, "クエリ名を入力してください。");
 				return;
 			}
+			if (!ParamUtils.isParamNameCheck(queryName)) {
+				MessageDlgUtil.ShowErrorMessage(this, "クエリ名に使用できない名前です。");
+				return;
+			}
 			if (!validateCondition()) {
 				return;
 			}

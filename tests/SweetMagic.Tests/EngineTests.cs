@@ -26,7 +26,7 @@ namespace SweetMagic.Tests
                 "<swt:set var=\"n\" value=\"0\"/>\n" +
                 "<swt:for var=\"it\" items=\"items.resultList\" index=\"i\">\n" +
                 "<swt:set var=\"n\" value=\"{{n + 1}}\"/>\n" +
-                "{{it.asin}}\n" +
+                "<a href=\"{{it.asin}}\">{{i}}</a>\n" +
                 "={{i * 10 + n}}\n" +
                 "</swt:for>\n" +
                 "<swt:if test=\"n == 2\">two</swt:if>\n" +
@@ -34,7 +34,7 @@ namespace SweetMagic.Tests
 
             new SweetMagicContentEngine(content, project, new List<SweetMagicSearchResult> { TestEnv.AmazonResult("A1", "B2") }).run();
 
-            Assert.Equal("A1\n=1\nB2\n=12\ntwo6", TestEnv.ReadUtf8(content.fileName));
+            Assert.Equal("<a href=\"A1\">0</a>\n=1\n<a href=\"B2\">1</a>\n=12\ntwo6", TestEnv.ReadUtf8(content.fileName));
         }
 
         [Fact]

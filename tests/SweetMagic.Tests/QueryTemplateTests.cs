@@ -97,12 +97,34 @@ namespace SweetMagic.Tests
         }
 
         [Fact]
-        public void SearchFormsRefuseAMissingKeywordAndAReversedPageRange()
+        public void SearchFormsRefuseANameTheLoaderRefusesAMissingKeywordAndAReversedPageRange()
         {
+            string message = null;
+            FormDriver.WithDialogs(() => FormDriver.Click(new SweetMagicForm(), "mnuNewQueryTemplate_Click"), form =>
+            {
+                if (form is CondTypeSelectForm)
+                {
+                    FormDriver.ClickOK(form, "btnOK_Click");
+                }
+                else if (form is SearchFormBase)
+                {
+                    FormDriver.SetText(form, "txtQueryName", "a-b");
+                    FillSearch(form, 0, "Magic");
+                    FormDriver.ClickOK(form, "btnOK_Click");
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                    form.DialogResult = DialogResult.Cancel;
+                }
+                else
+                {
+                    message = FormDriver.AnswerMessageBox(form);
+                }
+            });
+            Assert.Contains("クエリ名", message);
+            Assert.Empty(new SweetMagicLogic(option).getQueryTemplate().templates);
+
             RakutenSearchForm rakuten = new RakutenSearchForm();
             FormDriver.SetText(rakuten, "txtQueryName", "q");
             FillSearch(rakuten, 1, "");
-            string message = null;
             FormDriver.WithDialogs(() => FormDriver.ClickOK(rakuten, "btnOK_Click"), box => message = FormDriver.AnswerMessageBox(box));
             Assert.Equal(DialogResult.None, rakuten.DialogResult);
             Assert.Contains("キーワード", message);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using EvroLin.SweetMagic.amazon.data;
 using EvroLin.SweetMagic.core;
@@ -35,15 +36,46 @@ namespace SweetMagic.Tests
             return new SQLiteLogic();
         }
 
+        private static string stubPort = Environment.GetEnvironmentVariable("SWEETMAGIC_STUB_PORT");
+
+        /// <summary>
+        /// Starts stubs/webservice/server.py on a free port, once for the run, and stops it when
+        /// the run ends.
+        /// </summary>
+        private static string StartStub()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs/webservice/server.py")))
+            {
+                dir = Path.GetDirectoryName(dir);
+            }
+            ProcessStartInfo info = new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs/webservice/server.py") + "\" --port 0");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            Process stub = Process.Start(info);
+            EventHandler stop = delegate
+            {
+                if (!stub.HasExited)
+                {
+                    stub.Kill();
+                }
+            };
+            AppDomain.CurrentDomain.DomainUnload += stop;
+            AppDomain.CurrentDomain.ProcessExit += stop;
+            // "listening on 127.0.0.1:PORT"
+            string line = stub.StandardOutput.ReadLine();
+            return line.Substring(line.LastIndexOf(':') + 1);
+        }
+
         /// <summary>
         /// The shared state Program.Main publishes before the main window opens, with both
         /// services switched on and the stand-in's keys; web requests go to the stand-in in
-        /// stubs/webservice (SWEETMAGIC_STUB_PORT, default 8089).
+        /// stubs/webservice (SWEETMAGIC_STUB_PORT, or else one started for the run).
         /// </summary>
         public static OptionInfo InitializeControl()
         {
-            string port = Environment.GetEnvironmentVariable("SWEETMAGIC_STUB_PORT") ?? "8089";
-            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + port);
+            stubPort = stubPort ?? StartStub();
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + stubPort);
             OptionInfo option = OptionInfo.getInstance();
             option.amazon.isUsed = true;
             option.amazon.accessKeyId = "AKIDUMMY";

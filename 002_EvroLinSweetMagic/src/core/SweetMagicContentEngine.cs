@@ -38,7 +38,7 @@ namespace EvroLin.SweetMagic.core {
         private static Regex regAttr2 = new Regex("(?<paramName>[0-9^a-z_]*)='(?<paramValue>[^']*)'");
 
         //スクリプト要素
-        private static Regex regScript = new Regex("{{(?<script>.*)}}");
+        private static Regex regScript = new Regex("{{(?<script>.*?)}}");
         #endregion
 
         /// <summary>

@@ -106,11 +106,7 @@ namespace EvroLin.SweetMagic.core.contents
         public const string endtag_pattern = @"</swt:(?<tagName>[0-9^a-z^A-Z]*)>";
         public const string tag_attr = @"(?<paramName>[0-9^a-z_]*)=""(?<paramValue>[^""]*)""";
         public const string tag_attr2 = @"(?<paramName>[0-9^a-z_]*)='(?<paramValue>[^']*)'";
-        /// <summary>
-        /// The script group is greedy, so two {{ }} blocks on one line match as a single script
-        /// from the first opening to the last closing.
-        /// </summary>
-        public const string script_pattern = @"{{(?<script>.*)}}";
+        public const string script_pattern = @"{{(?<script>.*?)}}";
         public const string number_pattern = @"^[0-9]+$";
 
     }
