@@ -706,8 +706,9 @@ namespace EvroLin.SweetMagic
                         paste = paste.clone();
                     }
 
-                    // Stops a category from being pasted into itself.
-                    if (targetNode == buffer.Target)
+                    // Stops a category from being pasted into itself, or moved into one of its own
+                    // subcategories.
+                    if (targetNode == buffer.Target || (buffer.OrderType == 0 && isDescendantNode(targetNode, buffer.Target)))
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "コピーもしくは切り取り先のカテゴリに貼りつけることはできません。");
                         return;
@@ -886,6 +887,18 @@ namespace EvroLin.SweetMagic
             }
         }
 
+        private bool isDescendantNode(TreeNode node, TreeNode ancestor)
+        {
+            for (TreeNode p = node.Parent; p != null; p = p.Parent)
+            {
+                if (p == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /*
          * 投稿テンプレート貼りつけ時の処理
          */
@@ -911,7 +924,7 @@ namespace EvroLin.SweetMagic
                         paste = paste.clone();
                     }
 
-                    if (targetNode == buffer.Target)
+                    if (targetNode == buffer.Target || (buffer.OrderType == 0 && isDescendantNode(targetNode, buffer.Target)))
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "コピーもしくは切り取り先のカテゴリに貼りつけることはできません。");
                         return;
@@ -1085,7 +1098,7 @@ namespace EvroLin.SweetMagic
                         paste = paste.clone();
                     }
 
-                    if (targetNode == buffer.Target)
+                    if (targetNode == buffer.Target || (buffer.OrderType == 0 && isDescendantNode(targetNode, buffer.Target)))
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "コピーもしくは切り取り先のカテゴリに貼りつけることはできません。");
                         return;

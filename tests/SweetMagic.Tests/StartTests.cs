@@ -122,6 +122,17 @@ namespace SweetMagic.Tests
             ToolStripMenuItem booksItem = (ToolStripMenuItem)menu[menu.Count - 1];
             Assert.Equal("Stories", booksItem.DropDownItems[booksItem.DropDownItems.Count - 1].Text);
 
+            // A category cut and pasted into its own subcategory is refused.
+            FormDriver.WithDialogs(() =>
+            {
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                FormDriver.Click(list, "CutFolderMenuItem_Click");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
+                FormDriver.Click(list, "PasteFolderMenuItem_Click");
+            }, answer);
+            Assert.Equal("Stories", stored().children[0].children[0].categoryName);
+            Assert.Same(booksItem, menu[menu.Count - 1]);
+
             FormDriver.WithDialogs(() =>
             {
                 tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
