@@ -238,9 +238,14 @@ namespace EvroLin.SweetMagic.amazon
 						{
 							flag2 = true;
 							// The first Ancestors block hangs its ancestor off browserNode itself.
+							// A nested Ancestors block hangs its ancestor off the previous ancestor.
 							if (browserNodeInfo == null)
 							{
 								browserNodeInfo = browserNode;
+							}
+							else
+							{
+								browserNodeInfo = browserNodeInfo.ancestor;
 							}
 							// Each Ancestors start tag replaces the ancestor of browserNodeInfo
 							// with a fresh object.
