@@ -122,10 +122,9 @@ namespace EvroLin.SweetMagic.core
                         {
                             continue;
                         }
-                        // Here Equals is called on parentNodeId, so a stored row with a NULL
-                        // parent that matched no top node throws, which ends linking for all
-                        // remaining rows.
-                        if (info.parentNodeId.Equals(info2.browserNodeId))
+                        // A stored row with a NULL parent that matched no top node finds no
+                        // parent here and is treated as an orphan.
+                        if (string.Equals(info.parentNodeId, info2.browserNodeId))
                         {
                             parentInfo = info2;
                             break;
