@@ -340,9 +340,14 @@ namespace EvroLin.SweetMagic.core
                     template.templateId = dr.GetString(0);
                     template.templateName = dr.GetString(1);
                     template.contentFileName = dr.GetString(2);
-                    // Unlike selectList, a null FK_CATEGORY_ID is not checked here; GetString on a
-                    // null column throws.
-                    template.categoryId = dr.GetString(3);
+                    // As in selectList, a null FK_CATEGORY_ID is read back as a null categoryId.
+                    if (dr.IsDBNull(3))
+                    {
+                        template.categoryId = null;
+                    } else
+                    {
+                        template.categoryId = dr.GetString(3);
+                    }
                 }
             }
             finally
