@@ -143,7 +143,7 @@ namespace EvroLin.SweetMagic.core
                                 continue;
                             }
 
-                            if (wrkTree.parentGenreId.Equals(wrkRoot2.genreId))
+                            if (string.Equals(wrkTree.parentGenreId, wrkRoot2.genreId))
                             {
                                 wrkRoot = wrkRoot2;
                                 // The first row with a matching id wins. If GENRE_ID were
