@@ -146,7 +146,7 @@ namespace EvroLin.SweetMagic.core
                     }
                 }
             }
-            else if (objData.GetType().FullName.IndexOf("System.Array") != -1)
+            else if (objData.GetType().IsArray)
             {
                 if (memberInfo.isArray == true)
                 {
@@ -195,7 +195,7 @@ namespace EvroLin.SweetMagic.core
                     }
                 }
             }
-            else if (propInfo.PropertyType.FullName.IndexOf("System.Array") != -1)
+            else if (propInfo.PropertyType.IsArray)
             {
                 if (memberInfo.isArray == true)
                 {
@@ -240,7 +240,7 @@ namespace EvroLin.SweetMagic.core
                 //List型の場合、配列かチェックし、List型の型を取得し、判定する
                 mode = SWTArrayMode.list;
             }
-            else if (valueType.FullName.IndexOf("System.Array") != -1)
+            else if (valueType.IsArray)
             {
                 mode = SWTArrayMode.array;
             }
@@ -265,7 +265,7 @@ namespace EvroLin.SweetMagic.core
                 Type[] typeList = arrayType.GetGenericArguments();
                 refType = typeList[0];
             }
-            else if (arrayType.FullName.IndexOf("System.Array") != -1)
+            else if (arrayType.IsArray)
             {
                 refType = arrayType.GetElementType();
             }
@@ -301,7 +301,7 @@ namespace EvroLin.SweetMagic.core
                 ret = arrayList[index];
 
             }
-            else if (refType.FullName.IndexOf("System.Array") != -1)
+            else if (refType.IsArray)
             {
                 Array array = (Array)arrayData.value;
                 if (index >= array.Length)
