@@ -125,6 +125,21 @@ namespace SweetMagic.Tests
             // A category copy (paste) loads templates that were never opened.
             SweetMagicContentCategory copy = logic.getContentTemplate().clone();
             Assert.Equal("{{items.totalResultCount}}", copy.templates[0].contentsInfo.contents);
+
+            // A category moved under a later one is read back, and so is the category after that.
+            SweetMagicQueryCategory comics = new SweetMagicQueryCategory();
+            comics.categoryName = "Comics";
+            comics.parentCategory = SweetMagicQueryCategory.getRootCategory();
+            new SQLiteQueryCategoryLogic().insert(comics);
+            SweetMagicQueryCategory tea = new SweetMagicQueryCategory();
+            tea.categoryName = "Tea";
+            tea.parentCategory = SweetMagicQueryCategory.getRootCategory();
+            new SQLiteQueryCategoryLogic().insert(tea);
+            books.parentCategory = comics;
+            new SQLiteQueryCategoryLogic().update(books);
+            queryRoot = logic.getQueryTemplate();
+            Assert.Equal(new[] { "Comics", "Tea" }, queryRoot.children.ConvertAll(c => c.categoryName));
+            Assert.Equal("Novels", queryRoot.children[0].children[0].children[0].categoryName);
         }
     }
 }

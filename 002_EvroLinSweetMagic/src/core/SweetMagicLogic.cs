@@ -154,7 +154,8 @@ namespace EvroLin.SweetMagic.core
         }
         /// <summary>
         /// Moves each category whose parent is targetCategory from categoryList into
-        /// targetCategory's children, then recurses into it. Removal shrinks the list, so the index
+        /// targetCategory's children, then recurses into it. The recursion may remove entries
+        /// before the index, so the scan starts again from the front after each move, and the index
         /// advances only when nothing was taken. The root's children are those with a null
         /// parentCategoryId.
         /// </summary>
@@ -171,6 +172,7 @@ namespace EvroLin.SweetMagic.core
                     findCat.parentCategory = targetCategory;
                     categoryList.Remove(findCat);
                     setChildCategory(findCat, categoryList);
+                    i = 0;
                 }
                 else if (
                     (targetCategory != null)
@@ -180,6 +182,7 @@ namespace EvroLin.SweetMagic.core
                     findCat.parentCategory = targetCategory;
                     categoryList.Remove(findCat);
                     setChildCategory(findCat, categoryList);
+                    i = 0;
                 }
                 else
                 {
@@ -248,6 +251,7 @@ namespace EvroLin.SweetMagic.core
                     findCat.parentCategory = targetCategory;
                     categoryList.Remove(findCat);
                     setChildCategory(findCat, categoryList);
+                    i = 0;
                 }
                 else if (
                     (targetCategory.categoryId != null) 
@@ -257,6 +261,7 @@ namespace EvroLin.SweetMagic.core
                     findCat.parentCategory = targetCategory;
                     categoryList.Remove(findCat);
                     setChildCategory(findCat, categoryList);
+                    i = 0;
                 }
                 else
                 {
@@ -325,6 +330,7 @@ namespace EvroLin.SweetMagic.core
                     findCat.parentCategory = targetCategory;
                     categoryList.Remove(findCat);
                     setChildCategory(findCat, categoryList);
+                    i = 0;
                 }
                 else if (
                     (targetCategory.categoryId != null)
@@ -334,6 +340,7 @@ namespace EvroLin.SweetMagic.core
                     findCat.parentCategory = targetCategory;
                     categoryList.Remove(findCat);
                     setChildCategory(findCat, categoryList);
+                    i = 0;
                 }
                 else
                 {
