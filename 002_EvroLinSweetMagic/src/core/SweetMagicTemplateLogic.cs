@@ -63,7 +63,7 @@ namespace EvroLin.SweetMagic.core
                     Type[] genericType = dataType.GetGenericArguments();
                     dataType = genericType[0];
                 }
-                else if (dataType.FullName.IndexOf("System.Array") != -1)
+                else if (dataType.IsArray == true)
                 {
                     blnObject = true;
                     dataType = dataType.GetElementType();
@@ -254,7 +254,7 @@ namespace EvroLin.SweetMagic.core
                     Type[] genericType = dataType.GetGenericArguments();
                     dataType = genericType[0];
                 }
-                else if (dataType.FullName.IndexOf("System.Array") != -1)
+                else if (dataType.IsArray == true)
                 {
                     dataType = dataType.GetElementType();
                     parentAttr.isArray = true;
