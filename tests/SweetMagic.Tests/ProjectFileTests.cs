@@ -61,6 +61,23 @@ namespace SweetMagic.Tests
             Assert.Same(loaded.queryList[1], logic.getParentArgInfo(loadedCsv.args, loadedCsv.memberList[0]).linkQuery);
             Assert.Equal(SweetMagicJoinType.notequal, loadedCsv.joinKeyList[0].joinType);
             Assert.Equal("itemCode", loadedCsv.joinKeyList[0].rightValue.name);
+
+            // A project without queries, with a page that has no inputs and a CSV without columns.
+            SweetMagicProjectInfo empty = new SweetMagicProjectInfo();
+            empty.projectName = "E";
+            empty.fileName = Path.Combine(TestEnv.TempDir(), "e.swmp");
+            content.args.Clear();
+            csv.args.Clear();
+            csv.memberList.Clear();
+            csv.joinKeyList.Clear();
+            empty.actionList.Add(new SweetMagicAction(content));
+            empty.actionList.Add(new SweetMagicAction(csv));
+            empty.saveToFile();
+            loaded = new SweetMagicProjectInfo();
+            loaded.loadFromFile(empty.fileName);
+            Assert.Empty(loaded.queryList);
+            Assert.Empty(loaded.actionList[0].contents.args);
+            Assert.Empty(loaded.actionList[1].csvInfo.memberList);
         }
     }
 }

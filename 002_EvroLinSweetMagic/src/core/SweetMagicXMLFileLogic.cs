@@ -147,9 +147,8 @@ namespace EvroLin.SweetMagic.core
         /// <param name="args">引数情報リスト</param>
         public void saveArgInfo(XmlTextWriter writer, List<SweetMagicArgInfo> args)
         {
-            // Args is written even when the list is empty. loadArgsInfo, however, throws code 2001
-            // when Args has no Arg child, so a template with zero arguments is saved but cannot be
-            // loaded back.
+            // Args is written even when the list is empty. loadArgsInfo reads an Args element with
+            // no Arg child as an empty argument list.
             writer.WriteStartElement("Args");
             foreach (SweetMagicArgInfo argInfo in args)
             {
@@ -354,7 +353,7 @@ namespace EvroLin.SweetMagic.core
             // 引数エレメントチェック
             if (!argsHash.ContainsKey("Arg"))
             {
-                throw new SweetMagicException("コンテンツテンプレートファイルエラー(code:2001)");
+                return;
             }
             else
             {
@@ -972,7 +971,7 @@ namespace EvroLin.SweetMagic.core
             // カラムエレメントチェック
             if (!columnsHash.ContainsKey("Column"))
             {
-                throw new SweetMagicException("コンテンツテンプレートファイルエラー(code:3001)");
+                return;
             }
 
             Dictionary<string, object> columnHash;
@@ -1424,7 +1423,7 @@ namespace EvroLin.SweetMagic.core
             // クエリーエレメントチェック
             if (!queryListData.ContainsKey("Query"))
             {
-                throw new SweetMagicException("コンテンツテンプレートファイルエラー(code:2001)");
+                return;
             }
             else
             {
