@@ -108,7 +108,7 @@ namespace EvroLin.SweetMagic.data
                                 throw new SweetMagicException("テンプレートファイルエラー(code:0111)");
                             }
                             try {
-                                ver = Decimal.Parse(str);
+                                ver = Decimal.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             catch
                             {
