@@ -57,13 +57,13 @@ namespace EvroLin.SweetMagic.rakuten.books
             }
             if (query.makerCode != null)
             {
-                // makerCode, label and jan are appended without encoding, so any reserved
+                // makerCode and jan are appended without encoding, so any reserved
                 // character in them reaches the relay as written.
                 url.Append("&makerCode=").Append(query.makerCode);
             }
             if (query.label != null)
             {
-                url.Append("&label=").Append(query.label);
+                url.Append("&label=").Append(HttpUtility.UrlEncode(query.label, Encoding.UTF8));
             }
             if (query.jan != null)
             {
