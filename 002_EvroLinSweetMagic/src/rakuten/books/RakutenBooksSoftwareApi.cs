@@ -45,8 +45,8 @@ namespace EvroLin.SweetMagic.rakuten.books
             }
             if (query.title != null)
             {
-                // Title and OS are free text, so both are UTF-8 percent-encoded. makerCode, label
-                // and jan are appended raw.
+                // Title and OS are free text, so both are UTF-8 percent-encoded. makerCode and
+                // jan are appended raw, and the label is encoded below.
                 url.Append("&title=").Append(HttpUtility.UrlEncode(query.title, Encoding.UTF8));
             }
             if (query.os != null)
@@ -59,7 +59,7 @@ namespace EvroLin.SweetMagic.rakuten.books
             }
             if (query.label != null)
             {
-                url.Append("&label=").Append(query.label);
+                url.Append("&label=").Append(HttpUtility.UrlEncode(query.label, Encoding.UTF8));
             }
             if (query.jan != null)
             {
