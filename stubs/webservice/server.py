@@ -32,7 +32,7 @@ from urllib.parse import parse_qsl, quote, unquote, urlsplit
 from xml.sax.saxutils import escape
 
 HERE = os.path.dirname(os.path.abspath(__file__))
-XML_DECL = '<?xml version="1.0" encoding="UTF-8"?>'   # both Amazon parsers skip the first node
+XML_DECL = '<?xml version="1.0" encoding="UTF-8"?>'   # the browse-node parser skips the first node
 AWS_NS = "http://webservices.amazon.com/AWSECommerceService/2011-08-01"
 
 

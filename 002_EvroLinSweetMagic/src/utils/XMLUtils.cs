@@ -66,11 +66,11 @@ namespace EvroLin.SweetMagic.utils
                 xmlreader = new XmlTextReader(ms);
                 // Clearing the resolver stops external entities and DTDs from being fetched.
                 xmlreader.XmlResolver = null;
-                // The first node is read and skipped before the loop, meant for the XML
-                // declaration.
-                xmlreader.Read();
+                // The first node is read before the loop and handled as the loop's first node;
+                // an XML declaration matches no branch and is passed over.
+                bool hasNode = xmlreader.Read();
 
-                while (xmlreader.Read())
+                while (hasNode)
                 {
                     if (xmlreader.NodeType == XmlNodeType.Element)
                     {
@@ -171,6 +171,7 @@ namespace EvroLin.SweetMagic.utils
                         oldName = null;
                     }
 
+                    hasNode = xmlreader.Read();
                 }
             }
             finally
