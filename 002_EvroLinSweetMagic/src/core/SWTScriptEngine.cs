@@ -1528,17 +1528,18 @@ namespace EvroLin.SweetMagic.core
             if (pos != -1)
             {
                 // Text containing a period is tried as decimal first to keep its exact digits, and
-                // then as double. Both Parse calls use the current culture's number format.
+                // then as double. Both Parse calls read the period as the decimal point, whatever
+                // the culture.
                 try
                 {
-                    decimal dblNumber = Decimal.Parse(stValue);
+                    decimal dblNumber = Decimal.Parse(stValue, System.Globalization.CultureInfo.InvariantCulture);
                     rsValue = new SWVariant(dblNumber, dblNumber.GetType());
                 }
                 catch
                 {
                     try
                     {
-                        double dblNumber = Double.Parse(stValue);
+                        double dblNumber = Double.Parse(stValue, System.Globalization.CultureInfo.InvariantCulture);
                         rsValue = new SWVariant(dblNumber, dblNumber.GetType());
                     }
                     catch
