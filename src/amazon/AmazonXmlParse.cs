@@ -184,18 +184,18 @@ namespace EvroLin.SweetMagic.amazon
 			XmlTextReader xmlTextReader = null;
 			// Element depth: it goes up on each start tag and down on each end tag or empty
 			// element.
-			int num = 0;
-			BrowserNodeInfo browserNodeInfo = null;
-			BrowserNodeInfo browserNodeInfo2 = null;
+			int depth = 0;
+			BrowserNodeInfo ancestorOwner = null;
+			BrowserNodeInfo targetNode = null;
 			// Local name of the element whose text is being read. It is cleared on each end tag,
 			// so text is only credited to the innermost open element.
-			string text = null;
+			string elementName = null;
 			// True while inside Children: each BrowseNode met here becomes a new child of
 			// browserNode.
-			bool flag = false;
+			bool inChildren = false;
 			// True while inside Ancestors: each BrowseNode met here fills the ancestor object
 			// created at the Ancestors start tag.
-			bool flag2 = false;
+			bool inAncestors = false;
 			try
 			{
 				// The reader is given UTF-8 bytes of the string, so an encoding named in the XML
@@ -211,69 +211,69 @@ namespace EvroLin.SweetMagic.amazon
 				{
 					if (xmlTextReader.NodeType == XmlNodeType.Element)
 					{
-						num++;
-						text = xmlTextReader.LocalName;
+						depth++;
+						elementName = xmlTextReader.LocalName;
 						if ("BrowseNode".Equals(xmlTextReader.LocalName))
 						{
-							if (flag)
+							if (inChildren)
 							{
 								// Every BrowseNode under Children adds one entry, so two nodes
 								// with the same id give two children.
-								browserNodeInfo2 = new BrowserNodeInfo();
-								browserNode.childList.Add(browserNodeInfo2);
-								browserNodeInfo2.parentNodeInfo = browserNode;
+								targetNode = new BrowserNodeInfo();
+								browserNode.childList.Add(targetNode);
+								targetNode.parentNodeInfo = browserNode;
 							}
-							else if (flag2)
+							else if (inAncestors)
 							{
 								// Name and id text that follows goes into the ancestor created
 								// when Ancestors opened.
-								browserNodeInfo2 = browserNodeInfo.ancestor;
+								targetNode = ancestorOwner.ancestor;
 							}
 						}
 						else if ("Children".Equals(xmlTextReader.LocalName))
 						{
-							flag = true;
+							inChildren = true;
 						}
 						else if ("Ancestors".Equals(xmlTextReader.LocalName))
 						{
-							flag2 = true;
+							inAncestors = true;
 							// The first Ancestors block hangs its ancestor off browserNode itself.
 							// A nested Ancestors block hangs its ancestor off the previous ancestor.
-							if (browserNodeInfo == null)
+							if (ancestorOwner == null)
 							{
-								browserNodeInfo = browserNode;
+								ancestorOwner = browserNode;
 							}
 							else
 							{
-								browserNodeInfo = browserNodeInfo.ancestor;
+								ancestorOwner = ancestorOwner.ancestor;
 							}
-							// Each Ancestors start tag replaces the ancestor of browserNodeInfo
+							// Each Ancestors start tag replaces the ancestor of ancestorOwner
 							// with a fresh object.
-							browserNodeInfo.ancestor = new BrowserNodeInfo();
+							ancestorOwner.ancestor = new BrowserNodeInfo();
 						}
 						// An empty element like <Children/> raises no EndElement, so depth and the
 						// current name are undone here. Its flag stays set until a matching end
 						// tag.
 						if (xmlTextReader.IsEmptyElement)
 						{
-							num--;
-							text = null;
+							depth--;
+							elementName = null;
 						}
 					}
 					else if (xmlTextReader.NodeType == XmlNodeType.Text)
 					{
-						if ("BrowseNodeId".Equals(text))
+						if ("BrowseNodeId".Equals(elementName))
 						{
 							// Text outside Children and Ancestors, such as the looked-up node's
 							// own id, is ignored here.
-							if (flag || (flag2 && browserNodeInfo2 != null))
+							if (inChildren || (inAncestors && targetNode != null))
 							{
-								browserNodeInfo2.browserNodeId = xmlTextReader.Value;
+								targetNode.browserNodeId = xmlTextReader.Value;
 							}
 						}
-						else if ("Name".Equals(text) && (flag || (flag2 && browserNodeInfo2 != null)))
+						else if ("Name".Equals(elementName) && (inChildren || (inAncestors && targetNode != null)))
 						{
-							browserNodeInfo2.browserNodeName = xmlTextReader.Value;
+							targetNode.browserNodeName = xmlTextReader.Value;
 						}
 					}
 					else if (xmlTextReader.NodeType == XmlNodeType.EndElement)
@@ -282,21 +282,21 @@ namespace EvroLin.SweetMagic.amazon
 						{
 							// Clearing the target after each BrowseNode stops later text from
 							// landing on the previous node.
-							browserNodeInfo2 = null;
+							targetNode = null;
 						}
 						else if (!"BrowseNodeId".Equals(xmlTextReader.LocalName) && !"Name".Equals(xmlTextReader.LocalName))
 						{
 							if ("Children".Equals(xmlTextReader.LocalName))
 							{
-								flag = false;
+								inChildren = false;
 							}
 							else if ("Ancestors".Equals(xmlTextReader.LocalName))
 							{
-								flag2 = false;
+								inAncestors = false;
 							}
 						}
-						num--;
-						text = null;
+						depth--;
+						elementName = null;
 					}
 				}
 				// Set whether or not any children were found, so an empty reply still marks the
@@ -322,46 +322,46 @@ namespace EvroLin.SweetMagic.amazon
 		/// <exception cref="EvroLin.SweetMagic.exception.SweetMagicException"></exception>
 		public void parseItemData(string xmldata, AmazonSearchResult searchResult)
 		{
-			Dictionary<string, object> dictionary;
+			Dictionary<string, object> xmlResponse;
 			try
 			{
 				// XMLUtils.parseXml gives nested dictionaries. Repeated elements come back as an
 				// ArrayList, and element text is stored under "SweetMagicXMLValueKey", which the
 				// helpers below depend on.
-				dictionary = XMLUtils.parseXml(xmldata);
+				xmlResponse = XMLUtils.parseXml(xmldata);
 			}
 			catch (Exception)
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: 00001");
 			}
-			if (!dictionary.ContainsKey("ItemSearchResponse"))
+			if (!xmlResponse.ContainsKey("ItemSearchResponse"))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: 03001");
 			}
-			dictionary = (Dictionary<string, object>)dictionary["ItemSearchResponse"];
+			xmlResponse = (Dictionary<string, object>)xmlResponse["ItemSearchResponse"];
 			// Top-level errors stop the parse early. resultList and the counts are left as they
 			// were.
-			if (dictionary.ContainsKey("Errors"))
+			if (xmlResponse.ContainsKey("Errors"))
 			{
-				Dictionary<string, object> xmlErrors = (Dictionary<string, object>)dictionary["Errors"];
+				Dictionary<string, object> xmlErrors = (Dictionary<string, object>)xmlResponse["Errors"];
 				parseErrorInfo(searchResult, xmlErrors);
 				return;
 			}
-			if (!dictionary.ContainsKey("Items"))
+			if (!xmlResponse.ContainsKey("Items"))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: 03002");
 			}
-			object obj = dictionary["Items"];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlResponse["Items"];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: 03003");
 			}
-			Dictionary<string, object> dictionary2 = (Dictionary<string, object>)obj;
+			Dictionary<string, object> xmlItems = (Dictionary<string, object>)element;
 			// Request is optional. Only Errors inside it turn the reply into an error result.
-			Dictionary<string, object> dictionary3 = getElementNotExist(dictionary2, "Request", 3501);
-			if (dictionary3 != null)
+			Dictionary<string, object> xmlRequest = getElementNotExist(xmlItems, "Request", 3501);
+			if (xmlRequest != null)
 			{
-				Dictionary<string, object> xmlErrors = getElementNotExist(dictionary3, "Errors", 3601);
+				Dictionary<string, object> xmlErrors = getElementNotExist(xmlRequest, "Errors", 3601);
 				if (xmlErrors != null)
 				{
 					parseErrorInfo(searchResult, xmlErrors);
@@ -374,17 +374,17 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				searchResult.resultList = new List<AmazonItemInfo>();
 			}
-			searchResult.totalResultCount = getElementIntValue(dictionary2, "TotalResults", 4001);
-			searchResult.totalPageCount = getElementIntValue(dictionary2, "TotalPages", 5001);
+			searchResult.totalResultCount = getElementIntValue(xmlItems, "TotalResults", 4001);
+			searchResult.totalPageCount = getElementIntValue(xmlItems, "TotalPages", 5001);
 			// A reply with no Item element is still a success, with counts set and nothing added.
-			if (dictionary2.ContainsKey("Item"))
+			if (xmlItems.ContainsKey("Item"))
 			{
-				obj = dictionary2["Item"];
+				element = xmlItems["Item"];
 				// Several items come as an ArrayList and a single item as one dictionary, so both
 				// shapes are handled.
-				if (obj is ArrayList)
+				if (element is ArrayList)
 				{
-					ArrayList arrayList = obj as ArrayList;
+					ArrayList arrayList = element as ArrayList;
 					for (int i = 0; i < arrayList.Count; i++)
 					{
 						if (!(arrayList[i] is Dictionary<string, object>))
@@ -398,11 +398,11 @@ namespace EvroLin.SweetMagic.amazon
 				}
 				else
 				{
-					if (!(obj is Dictionary<string, object>))
+					if (!(element is Dictionary<string, object>))
 					{
 						throw new SweetMagicException("Amazonレスポンス解析エラー: 10999");
 					}
-					Dictionary<string, object> xmlItem = obj as Dictionary<string, object>;
+					Dictionary<string, object> xmlItem = element as Dictionary<string, object>;
 					AmazonItemInfo item = createItemInfo(xmlItem);
 					searchResult.resultList.Add(item);
 				}
@@ -458,35 +458,31 @@ namespace EvroLin.SweetMagic.amazon
 		/// <exception cref="SweetMagicException"></exception>
 		private Dictionary<string, object> getElement(Dictionary<string, object> xmlItem, string name, int baseErrorNo)
 		{
-			Dictionary<string, object> result = null;
 			if (!xmlItem.ContainsKey(name))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + baseErrorNo);
 			}
-			object obj = xmlItem[name];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			result = (obj as Dictionary<string, object>);
-			return result;
+			return element as Dictionary<string, object>;
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
 		private Dictionary<string, object> getElementNotExist(Dictionary<string, object> xmlItem, string name, int baseErrorNo)
 		{
-			Dictionary<string, object> result = null;
 			if (!xmlItem.ContainsKey(name))
 			{
 				return null;
 			}
-			object obj = xmlItem[name];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + baseErrorNo);
 			}
-			result = (obj as Dictionary<string, object>);
-			return result;
+			return element as Dictionary<string, object>;
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
@@ -496,12 +492,12 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + baseErrorNo);
 			}
-			object obj = xmlItem[name];
-			if (!(obj is ArrayList) && !(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is ArrayList) && !(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			return obj;
+			return element;
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
@@ -511,18 +507,17 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + baseErrorNo);
 			}
-			object obj = xmlItem[name];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-			if (!dictionary.ContainsKey("SweetMagicXMLValueKey"))
+			Dictionary<string, object> xmlElement = (Dictionary<string, object>)element;
+			if (!xmlElement.ContainsKey("SweetMagicXMLValueKey"))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 2));
 			}
-			string result = (string)dictionary["SweetMagicXMLValueKey"];
-			return result;
+			return (string)xmlElement["SweetMagicXMLValueKey"];
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
@@ -532,18 +527,17 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				return null;
 			}
-			object obj = xmlItem[name];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-			if (!dictionary.ContainsKey("SweetMagicXMLValueKey"))
+			Dictionary<string, object> xmlElement = (Dictionary<string, object>)element;
+			if (!xmlElement.ContainsKey("SweetMagicXMLValueKey"))
 			{
 				return null;
 			}
-			string result = (string)dictionary["SweetMagicXMLValueKey"];
-			return result;
+			return (string)xmlElement["SweetMagicXMLValueKey"];
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
@@ -554,25 +548,24 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				return null;
 			}
-			object obj = xmlItem[name];
-			if (!(obj is ArrayList))
+			object element = xmlItem[name];
+			if (!(element is ArrayList))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			ArrayList arrayList = (ArrayList)obj;
+			ArrayList arrayList = (ArrayList)element;
 			foreach (object item in arrayList)
 			{
 				if (!(item is Dictionary<string, object>))
 				{
 					throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 2));
 				}
-				Dictionary<string, object> dictionary = (Dictionary<string, object>)item;
-				if (!dictionary.ContainsKey("SweetMagicXMLValueKey"))
+				Dictionary<string, object> xmlElement = (Dictionary<string, object>)item;
+				if (!xmlElement.ContainsKey("SweetMagicXMLValueKey"))
 				{
 					throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 3));
 				}
-				string item2 = (string)dictionary["SweetMagicXMLValueKey"];
-				list.Add(item2);
+				list.Add((string)xmlElement["SweetMagicXMLValueKey"]);
 			}
 			return list;
 		}
@@ -585,20 +578,20 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + baseErrorNo);
 			}
-			object obj = xmlItem[name];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-			if (!dictionary.ContainsKey("SweetMagicXMLValueKey"))
+			Dictionary<string, object> xmlElement = (Dictionary<string, object>)element;
+			if (!xmlElement.ContainsKey("SweetMagicXMLValueKey"))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 2));
 			}
-			string text = (string)dictionary["SweetMagicXMLValueKey"];
+			string valueText = (string)xmlElement["SweetMagicXMLValueKey"];
 			try
 			{
-				result = int.Parse(text);
+				result = int.Parse(valueText);
 			}
 			catch
 			{
@@ -616,20 +609,20 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				return -1;
 			}
-			object obj = xmlItem[name];
-			if (!(obj is Dictionary<string, object>))
+			object element = xmlItem[name];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-			if (!dictionary.ContainsKey("SweetMagicXMLValueKey"))
+			Dictionary<string, object> xmlElement = (Dictionary<string, object>)element;
+			if (!xmlElement.ContainsKey("SweetMagicXMLValueKey"))
 			{
 				return -1;
 			}
-			string text = (string)dictionary["SweetMagicXMLValueKey"];
+			string valueText = (string)xmlElement["SweetMagicXMLValueKey"];
 			try
 			{
-				result = int.Parse(text);
+				result = int.Parse(valueText);
 			}
 			catch
 			{
@@ -641,20 +634,18 @@ namespace EvroLin.SweetMagic.amazon
 		/// <exception cref="SweetMagicException"></exception>
 		private Dictionary<string, object> getArrayElement(ArrayList arrayList, int index, int baseErrorNo)
 		{
-			Dictionary<string, object> result = null;
 			// An index past the end throws base. An element that is not a dictionary throws
 			// base+1.
 			if (index > arrayList.Count - 1)
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + baseErrorNo);
 			}
-			object obj = arrayList[index];
-			if (!(obj is Dictionary<string, object>))
+			object element = arrayList[index];
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: " + (baseErrorNo + 1));
 			}
-			result = (obj as Dictionary<string, object>);
-			return result;
+			return element as Dictionary<string, object>;
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
@@ -671,19 +662,19 @@ namespace EvroLin.SweetMagic.amazon
 				ArrayList arrayList = elementObject as ArrayList;
 				for (int i = 0; i < arrayList.Count; i++)
 				{
-					Dictionary<string, object> arrayElement = getArrayElement(arrayList, i, 11011);
+					Dictionary<string, object> xmlLink = getArrayElement(arrayList, i, 11011);
 					item = new AmazonItemLink();
-					item.url = getElementValue(arrayElement, "URL", 11101);
-					item.description = getElementValue(arrayElement, "Description", 11201);
+					item.url = getElementValue(xmlLink, "URL", 11101);
+					item.description = getElementValue(xmlLink, "Description", 11201);
 					itemInfo.itemLinks.Add(item);
 				}
 			}
 			else
 			{
-				Dictionary<string, object> dictionary = elementObject as Dictionary<string, object>;
+				Dictionary<string, object> xmlLink = elementObject as Dictionary<string, object>;
 				item = new AmazonItemLink();
-				item.url = getElementValue(dictionary, "URL", 11101);
-				item.description = getElementValue(dictionary, "Description", 11201);
+				item.url = getElementValue(xmlLink, "URL", 11101);
+				item.description = getElementValue(xmlLink, "Description", 11201);
 				itemInfo.itemLinks.Add(item);
 			}
 		}
@@ -724,8 +715,8 @@ namespace EvroLin.SweetMagic.amazon
 			itemInfo.attributes.address1 = getElementValueNotExist(xmlAttr, "Address1", 12201);
 			itemInfo.attributes.address2 = getElementValueNotExist(xmlAttr, "Address2", 12301);
 			itemInfo.attributes.address3 = getElementValueNotExist(xmlAttr, "Address3", 12401);
-			string text = getElementValueNotExist(xmlAttr, "AmazonMaximumAge", 12501);
-			if (text == null)
+			string ageText = getElementValueNotExist(xmlAttr, "AmazonMaximumAge", 12501);
+			if (ageText == null)
 			{
 				itemInfo.attributes.amazonMaximumAge = -1;
 			}
@@ -733,15 +724,15 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				try
 				{
-					itemInfo.attributes.amazonMaximumAge = int.Parse(text);
+					itemInfo.attributes.amazonMaximumAge = int.Parse(ageText);
 				}
 				catch
 				{
 					throw new SweetMagicException("Amazonレスポンス解析エラー: 12502");
 				}
 			}
-			text = getElementValueNotExist(xmlAttr, "AmazonMinimumAge", 12601);
-			if (text == null)
+			ageText = getElementValueNotExist(xmlAttr, "AmazonMinimumAge", 12601);
+			if (ageText == null)
 			{
 				itemInfo.attributes.amazonMinimumAge = -1;
 			}
@@ -749,7 +740,7 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				try
 				{
-					itemInfo.attributes.amazonMinimumAge = int.Parse(text);
+					itemInfo.attributes.amazonMinimumAge = int.Parse(ageText);
 				}
 				catch
 				{
@@ -760,10 +751,10 @@ namespace EvroLin.SweetMagic.amazon
 			itemInfo.attributes.eanCode = getElementValueNotExist(xmlAttr, "EAN", 12801);
 			itemInfo.attributes.isbn = getElementValueNotExist(xmlAttr, "ISBN", 12901);
 			itemInfo.attributes.label = getElementValueNotExist(xmlAttr, "Label", 13001);
-			Dictionary<string, object> elementNotExist = getElementNotExist(xmlAttr, "ListPrice", 13101);
-			if (elementNotExist != null)
+			Dictionary<string, object> elem = getElementNotExist(xmlAttr, "ListPrice", 13101);
+			if (elem != null)
 			{
-				itemInfo.attributes.listPrice = createPriceInfo(elementNotExist, 13101);
+				itemInfo.attributes.listPrice = createPriceInfo(elem, 13101);
 			}
 			itemInfo.attributes.manufacturer = getElementValueNotExist(xmlAttr, "Manufacturer", 13201);
 			itemInfo.attributes.productGroup = getElementValueNotExist(xmlAttr, "ProductGroup", 13301);
@@ -781,15 +772,15 @@ namespace EvroLin.SweetMagic.amazon
 			{
 				itemInfo.offerSummary = new AmazonOfferSummary();
 			}
-			Dictionary<string, object> elementNotExist = getElementNotExist(xmlSummary, "LowestNewPrice", 15001);
-			if (elementNotExist != null)
+			Dictionary<string, object> elem = getElementNotExist(xmlSummary, "LowestNewPrice", 15001);
+			if (elem != null)
 			{
-				itemInfo.offerSummary.lowestNewPrice = createPriceInfo(elementNotExist, 15001);
+				itemInfo.offerSummary.lowestNewPrice = createPriceInfo(elem, 15001);
 			}
-			elementNotExist = getElementNotExist(xmlSummary, "LowestUsedPrice", 15001);
-			if (elementNotExist != null)
+			elem = getElementNotExist(xmlSummary, "LowestUsedPrice", 15001);
+			if (elem != null)
 			{
-				itemInfo.offerSummary.lowestUsedPrice = createPriceInfo(elementNotExist, 15101);
+				itemInfo.offerSummary.lowestUsedPrice = createPriceInfo(elem, 15101);
 			}
 			itemInfo.offerSummary.totalNew = getElementIntValue(xmlSummary, "TotalNew", 15201);
 			itemInfo.offerSummary.totalUsed = getElementIntValue(xmlSummary, "TotalUsed", 15301);
@@ -824,16 +815,16 @@ namespace EvroLin.SweetMagic.amazon
 				ArrayList arrayList = (ArrayList)elementObject;
 				for (int i = 0; i < arrayList.Count; i++)
 				{
-					Dictionary<string, object> arrayElement = getArrayElement(arrayList, i, 16101);
-					AmazonOfferInfo item = parseOffer(arrayElement);
+					Dictionary<string, object> xmlOffer = getArrayElement(arrayList, i, 16101);
+					AmazonOfferInfo item = parseOffer(xmlOffer);
 					itemInfo.offers.offers.Add(item);
 				}
 			}
 			else if (elementObject is Dictionary<string, object>)
 			{
 				Dictionary<string, object> xmlOffer = (Dictionary<string, object>)elementObject;
-				AmazonOfferInfo item2 = parseOffer(xmlOffer);
-				itemInfo.offers.offers.Add(item2);
+				AmazonOfferInfo offer = parseOffer(xmlOffer);
+				itemInfo.offers.offers.Add(offer);
 			}
 		}
 
@@ -864,8 +855,8 @@ namespace EvroLin.SweetMagic.amazon
 				ArrayList arrayList = elementObject as ArrayList;
 				for (int i = 0; i < arrayList.Count; i++)
 				{
-					Dictionary<string, object> arrayElement = getArrayElement(arrayList, i, 17101);
-					BrowserNodeInfo browserNodeInfo = createBrowserNode(arrayElement, 17201);
+					Dictionary<string, object> xmlBrowserNode = getArrayElement(arrayList, i, 17101);
+					BrowserNodeInfo browserNodeInfo = createBrowserNode(xmlBrowserNode, 17201);
 					itemInfo.browserNodes.Add(browserNodeInfo);
 				}
 				return;
@@ -882,15 +873,15 @@ namespace EvroLin.SweetMagic.amazon
 		/// </summary>
 		private BrowserNodeInfo createBrowserNode(Dictionary<string, object> xmlNode, int baseErrorNo)
 		{
-			Dictionary<string, object> elementNotExist = null;
+			Dictionary<string, object> elem = null;
 			BrowserNodeInfo browserNodeInfo = new BrowserNodeInfo();
 			browserNodeInfo.browserNodeId = getElementValue(xmlNode, "BrowseNodeId", baseErrorNo);
 			browserNodeInfo.browserNodeName = getElementValueNotExist(xmlNode, "Name", baseErrorNo + 10);
-			elementNotExist = getElementNotExist(xmlNode, "Ancestors", baseErrorNo + 20);
-			if (elementNotExist != null)
+			elem = getElementNotExist(xmlNode, "Ancestors", baseErrorNo + 20);
+			if (elem != null)
 			{
-				elementNotExist = getElementNotExist(elementNotExist, "BrowseNode", baseErrorNo + 30);
-				browserNodeInfo.ancestor = createBrowserNode(elementNotExist, baseErrorNo);
+				elem = getElementNotExist(elem, "BrowseNode", baseErrorNo + 30);
+				browserNodeInfo.ancestor = createBrowserNode(elem, baseErrorNo);
 			}
 			return browserNodeInfo;
 		}
@@ -908,20 +899,20 @@ namespace EvroLin.SweetMagic.amazon
 		{
 			// OfferListingId and the shipping flag are required. The flag is read as an integer,
 			// so a value like "true" fails with base+12.
-			Dictionary<string, object> elementNotExist = null;
+			Dictionary<string, object> elem = null;
 			AmazonOfferListing amazonOfferListing = new AmazonOfferListing();
 			amazonOfferListing.offerListingId = getElementValue(xmlListening, "OfferListingId", baseErrorNo);
 			amazonOfferListing.isEligibleForSuperSaverShipping = getElementIntValue(xmlListening, "IsEligibleForSuperSaverShipping", baseErrorNo + 10);
-			elementNotExist = getElementNotExist(xmlListening, "Price", baseErrorNo + 20);
-			if (elementNotExist != null)
+			elem = getElementNotExist(xmlListening, "Price", baseErrorNo + 20);
+			if (elem != null)
 			{
-				amazonOfferListing.priceInfo = createPriceInfo(elementNotExist, baseErrorNo + 100);
+				amazonOfferListing.priceInfo = createPriceInfo(elem, baseErrorNo + 100);
 			}
 			amazonOfferListing.availability = getElementValueNotExist(xmlListening, "Availability", baseErrorNo + 200);
-			elementNotExist = getElementNotExist(xmlListening, "AvailabilityAttributes", baseErrorNo + 210);
-			if (elementNotExist != null)
+			elem = getElementNotExist(xmlListening, "AvailabilityAttributes", baseErrorNo + 210);
+			if (elem != null)
 			{
-				amazonOfferListing.availabilityAttributes = createAvailabilityAttributes(elementNotExist, baseErrorNo + 300);
+				amazonOfferListing.availabilityAttributes = createAvailabilityAttributes(elem, baseErrorNo + 300);
 			}
 			return amazonOfferListing;
 		}
@@ -964,15 +955,15 @@ namespace EvroLin.SweetMagic.amazon
 		/// <exception cref="SweetMagicException"></exception>
 		private void parseErrorInfo(AmazonSearchResult searchResult, Dictionary<string, object> xmlErrors)
 		{
-			object obj = xmlErrors["Error"];
+			object element = xmlErrors["Error"];
 			searchResult.isError = true;
 			if (searchResult.errorList == null)
 			{
 				searchResult.errorList = new List<AmazonErrorInfo>();
 			}
-			if (obj is ArrayList)
+			if (element is ArrayList)
 			{
-				ArrayList arrayList = obj as ArrayList;
+				ArrayList arrayList = element as ArrayList;
 				for (int i = 0; i < arrayList.Count; i++)
 				{
 					Dictionary<string, object> xmlError = arrayList[i] as Dictionary<string, object>;
@@ -981,13 +972,13 @@ namespace EvroLin.SweetMagic.amazon
 				}
 				return;
 			}
-			if (!(obj is Dictionary<string, object>))
+			if (!(element is Dictionary<string, object>))
 			{
 				throw new SweetMagicException("Amazonレスポンス解析エラー: 01001");
 			}
-			Dictionary<string, object> xmlError2 = obj as Dictionary<string, object>;
-			AmazonErrorInfo item2 = createErrorInfo(xmlError2);
-			searchResult.errorList.Add(item2);
+			Dictionary<string, object> xmlSingleError = element as Dictionary<string, object>;
+			AmazonErrorInfo errorInfo = createErrorInfo(xmlSingleError);
+			searchResult.errorList.Add(errorInfo);
 		}
 
 		/// <exception cref="SweetMagicException"></exception>
