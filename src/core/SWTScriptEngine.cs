@@ -1185,39 +1185,31 @@ namespace EvroLin.SweetMagic.core
             {
                 int iNextBracketStart = script.IndexOf(bracketStart, quotPos);
                 int iNextBracketEnd = script.IndexOf(bracketEnd, quotPos);
-                int s1 = getQuotPos(script, quotPos, 1);
-                int s2 = getQuotPos(script, quotPos, 2);
+                int iSingleQuot = getQuotPos(script, quotPos, 1);
+                int iDoubleQuot = getQuotPos(script, quotPos, 2);
                 int iQuot = -1;
                 int quotType = 0;
-                // When neither quote kind is found, s2 is -1, so iQuot stays -1 and the no-quote
-                // branch further down is taken.
-                if (s1 == -1)
+                // When neither quote kind is found, iDoubleQuot is -1, so iQuot stays -1 and the
+                // no-quote branch further down is taken.
+                if (iSingleQuot == -1)
                 {
-                    if (s2 != -1)
-                    {
-                        quotType = 2;
-                        iQuot = s2;
-                    }
-                    else
-                    {
-                        quotType = 2;
-                        iQuot = s2;
-                    }
+                    quotType = 2;
+                    iQuot = iDoubleQuot;
                 }
-                else if (s2 == -1)
+                else if (iDoubleQuot == -1)
                 {
                     quotType = 1;
-                    iQuot = s1;
+                    iQuot = iSingleQuot;
                 }
-                else if (s1 < s2)
+                else if (iSingleQuot < iDoubleQuot)
                 {
                     quotType = 1;
-                    iQuot = s1;
+                    iQuot = iSingleQuot;
                 }
                 else
                 {
                     quotType = 2;
-                    iQuot = s2;
+                    iQuot = iDoubleQuot;
                 }
 
                 if (iQuot != -1)
@@ -1463,16 +1455,16 @@ namespace EvroLin.SweetMagic.core
                     int iBeStartPos = -1;
                     SWTTokenType beType = SWTTokenType.none;
 
-                    int i = script.IndexOf('(', commaPos);
-                    if (i != -1)
+                    int iNextParen = script.IndexOf('(', commaPos);
+                    if (iNextParen != -1)
                     {
-                        iBeStartPos = i;
+                        iBeStartPos = iNextParen;
                         beType = SWTTokenType.bracketsstart;
                     }
-                    int i2 = script.IndexOf('[', commaPos);
-                    if (i2 != -1 && (iBeStartPos == -1 || i2 < iBeStartPos))
+                    int iNextSquare = script.IndexOf('[', commaPos);
+                    if (iNextSquare != -1 && (iBeStartPos == -1 || iNextSquare < iBeStartPos))
                     {
-                        iBeStartPos = i2;
+                        iBeStartPos = iNextSquare;
                         beType = SWTTokenType.middlebracketstart;
                     }
                     // A bracket that opens before the comma is skipped as a whole group, and the
