@@ -65,9 +65,9 @@ public class BooksConvertService
 					// empty genres.
 					if (childJson.ContainsKey("child"))
 					{
-						Dictionary<string, object> childJson2 = (Dictionary<string, object>)childJson["child"];
+						Dictionary<string, object> childGenreJson = (Dictionary<string, object>)childJson["child"];
 
-						EvroLin.SweetMagic.rakuten.data.RakutenGenreInfo childGenreInfo = convertGenre(childJson2);
+						EvroLin.SweetMagic.rakuten.data.RakutenGenreInfo childGenreInfo = convertGenre(childGenreJson);
 						// The parent link is set after adding, so each child points at the same
 						// object the caller receives.
 						genreInfo.children.Add(childGenreInfo);

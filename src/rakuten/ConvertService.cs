@@ -273,7 +273,7 @@ namespace EvroLin.SweetMagic.rakuten
             itemInfo.reviewCount = (Int32)itemJson["reviewCount"];
             try
             {
-                itemInfo.reviewAverage = (Double)Convert.ToDouble(itemJson["reviewAverage"]);
+                itemInfo.reviewAverage = Convert.ToDouble(itemJson["reviewAverage"]);
             }
             catch(Exception ee)
             {

@@ -55,18 +55,18 @@ namespace EvroLin.SweetMagic.rakuten
 			}
 
 			JavaScriptSerializer serializer = new JavaScriptSerializer();
-			Dictionary<string, object> responseData2 = serializer.Deserialize<Dictionary<string, object>>(responseData);
+			Dictionary<string, object> responseHash = serializer.Deserialize<Dictionary<string, object>>(responseData);
 
 			// Unlike the convert methods, an error reply here throws, carrying only the "error"
 			// text.
-			if (responseData2.ContainsKey("error"))
+			if (responseHash.ContainsKey("error"))
 			{
-				string errorMsg = (string)responseData2["error"];
+				string errorMsg = (string)responseHash["error"];
 
 				throw new SweetMagicException(errorMsg);
 			}
 
-			return responseData2;
+			return responseHash;
 		}
 
 
@@ -83,16 +83,16 @@ namespace EvroLin.SweetMagic.rakuten
 			string responseData = httpService.httpPost("https://app.rakuten.co.jp/services/token", postdata);
 
 			JavaScriptSerializer serialized = new JavaScriptSerializer();
-			Dictionary<string, object> responseData2 = serialized.Deserialize<Dictionary<string, object>>(responseData);
+			Dictionary<string, object> responseHash = serialized.Deserialize<Dictionary<string, object>>(responseData);
 
 			// A reply lacking access_token, including an error reply, throws and leaves the stored
 			// token unchanged.
-			if (!responseData2.ContainsKey("access_token"))
+			if (!responseHash.ContainsKey("access_token"))
 			{
 				throw new SweetMagicException("failed access token");
 			}
 
-			authInfo.accessToken = (string)responseData2["access_token"];
+			authInfo.accessToken = (string)responseHash["access_token"];
 		}
 		#endregion
 	}
