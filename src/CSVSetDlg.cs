@@ -358,7 +358,7 @@ namespace EvroLin.SweetMagic
                 }
             }
 
-            // csvDifineをセーブする。
+            // csvDefineをセーブする。
             if (onCSVSave != null)
             {
                 if (onCSVSave.Invoke(this, csvDefine) == false)

@@ -1401,49 +1401,49 @@ namespace EvroLin.SweetMagic
                     }
                     break;
                 case SelectCategoryMode.content:
-                    SweetMagicContentCategory cateogry = (SweetMagicContentCategory)seldNode.Tag;
-                    SweetMagicContentCategory parentContentCategory = cateogry.parentCategory;
-                    dlg = new NewCategoryDlg(parentContentCategory, cateogry);
+                    SweetMagicContentCategory contentCategory = (SweetMagicContentCategory)seldNode.Tag;
+                    SweetMagicContentCategory parentContentCategory = contentCategory.parentCategory;
+                    dlg = new NewCategoryDlg(parentContentCategory, contentCategory);
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
-                        string old = cateogry.categoryName;
-                        cateogry.categoryName = dlg.categoryName;
+                        string old = contentCategory.categoryName;
+                        contentCategory.categoryName = dlg.categoryName;
                         try
                         {
                             SQLiteContentCategoryLogic logic = new SQLiteContentCategoryLogic();
-                            logic.update(cateogry);
+                            logic.update(contentCategory);
 
-                            seldNode.Text = cateogry.categoryName;
-                            cateogry.menuItem.Text = cateogry.categoryName;
+                            seldNode.Text = contentCategory.categoryName;
+                            contentCategory.menuItem.Text = contentCategory.categoryName;
                         }
                         catch
                         {
                             MessageDlgUtil.ShowErrorMessage(this, "カテゴリの編集に失敗しました。");
-                            cateogry.categoryName = old;
+                            contentCategory.categoryName = old;
                             return;
                         }
                     }
                     break;
                 case SelectCategoryMode.csv:
-                    SweetMagicCSVCategory cSVCateogry = (SweetMagicCSVCategory)seldNode.Tag;
-                    SweetMagicCSVCategory parentCSVCategory = cSVCateogry.parentCategory;
-                    dlg = new NewCategoryDlg(parentCSVCategory, cSVCateogry);
+                    SweetMagicCSVCategory csvCategory = (SweetMagicCSVCategory)seldNode.Tag;
+                    SweetMagicCSVCategory parentCSVCategory = csvCategory.parentCategory;
+                    dlg = new NewCategoryDlg(parentCSVCategory, csvCategory);
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
-                        string old = cSVCateogry.categoryName;
-                        cSVCateogry.categoryName = dlg.categoryName;
+                        string old = csvCategory.categoryName;
+                        csvCategory.categoryName = dlg.categoryName;
                         try
                         {
                             SQLiteCSVCategoryLogic logic = new SQLiteCSVCategoryLogic();
-                            logic.update(cSVCateogry);
+                            logic.update(csvCategory);
 
-                            seldNode.Text = cSVCateogry.categoryName;
-                            cSVCateogry.menuItem.Text = cSVCateogry.categoryName;
+                            seldNode.Text = csvCategory.categoryName;
+                            csvCategory.menuItem.Text = csvCategory.categoryName;
                         }
                         catch
                         {
                             MessageDlgUtil.ShowErrorMessage(this, "カテゴリの編集に失敗しました。");
-                            cSVCateogry.categoryName = old;
+                            csvCategory.categoryName = old;
                             return;
                         }
                     }

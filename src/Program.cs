@@ -35,12 +35,12 @@ namespace EvroLin.SweetMagic {
 				Application.DoEvents();
 				SQLiteLogic sqliteLogic = new SQLiteLogic();
 				OptionInfo optionInfo = OptionInfo.getInstance();
-				SweetMagicQueryCategory arySweetMagicQueryCategory = null;
-				SweetMagicContentCategory arySweetMagicContentCategory = null;
-				SweetMagicCSVCategory arySweetMagicCSVCategory = null;
-				List<BrowserNodeInfo> aryBrowserNodeInfo = null;
-				RakutenGenreInfo aryShopRakutenGenreInfo = null;
-				RakutenGenreInfo aryBooksRakutenGenreInfo = null;
+				SweetMagicQueryCategory rootQueryCategory = null;
+				SweetMagicContentCategory rootContentCategory = null;
+				SweetMagicCSVCategory rootCSVCategory = null;
+				List<BrowserNodeInfo> browseNodeList = null;
+				RakutenGenreInfo rakutenGenreInfo = null;
+				RakutenGenreInfo booksGenreInfo = null;
 				SQLiteRakutenLogic sqliteRakutenLogic = null;
 				// When no database is in use, this is treated as the first run.
 				if (!sqliteLogic.isDatabaseUsed()) {
@@ -48,13 +48,13 @@ namespace EvroLin.SweetMagic {
 						// The root lists are built before createDatabase, so if any of them
 						// throws, the catch deletes the database file and the next launch takes
 						// this first-run path again.
-						arySweetMagicQueryCategory = SweetMagicQueryCategory.getRootCategory();
-						arySweetMagicContentCategory = SweetMagicContentCategory.getRootCategory();
-						arySweetMagicCSVCategory = SweetMagicCSVCategory.getRootCategory();
-						aryBrowserNodeInfo = AmazonLib.createTopBrowseNodeList();
+						rootQueryCategory = SweetMagicQueryCategory.getRootCategory();
+						rootContentCategory = SweetMagicContentCategory.getRootCategory();
+						rootCSVCategory = SweetMagicCSVCategory.getRootCategory();
+						browseNodeList = AmazonLib.createTopBrowseNodeList();
 						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.rakuten);
-						aryShopRakutenGenreInfo = sqliteRakutenLogic.createShopRootGenreInfo();
-						aryBooksRakutenGenreInfo = sqliteRakutenLogic.createBooksRootGenreInfo();
+						rakutenGenreInfo = sqliteRakutenLogic.createShopRootGenreInfo();
+						booksGenreInfo = sqliteRakutenLogic.createBooksRootGenreInfo();
 						sqliteLogic.createDatabase();
 						splashForm.Close();
 						CodeLogic codeLogic = new CodeLogic();
@@ -99,7 +99,7 @@ namespace EvroLin.SweetMagic {
 					}
 					SweetMagicLogic sweetMagicLogic = new SweetMagicLogic(optionInfo);
 					try {
-						arySweetMagicQueryCategory = sweetMagicLogic.getQueryTemplate();
+						rootQueryCategory = sweetMagicLogic.getQueryTemplate();
 					}
 					catch (Exception ex) {
 						MessageDlgUtil.ShowErrorMessage(null, "クエリーテンプレート一覧の取得に失敗しました。（原因：" + ex.Message + "）", "SweetMagic");
@@ -107,7 +107,7 @@ namespace EvroLin.SweetMagic {
 						return;
 					}
 					try {
-						arySweetMagicContentCategory = sweetMagicLogic.getContentTemplate();
+						rootContentCategory = sweetMagicLogic.getContentTemplate();
 					}
 					catch (Exception ex) {
 						MessageDlgUtil.ShowErrorMessage(null, "コンテンツテンプレート一覧の取得に失敗しました。（原因：" + ex.Message + "）", "SweetMagic");
@@ -115,7 +115,7 @@ namespace EvroLin.SweetMagic {
 						return;
 					}
 					try {
-						arySweetMagicCSVCategory = sweetMagicLogic.getCSVTemplate();
+						rootCSVCategory = sweetMagicLogic.getCSVTemplate();
 					}
 					catch (Exception ex) {
 						MessageDlgUtil.ShowErrorMessage(null, "CSVテンプレート一覧の取得に失敗しました。（原因：" + ex.Message + "）", "SweetMagic");
@@ -124,7 +124,7 @@ namespace EvroLin.SweetMagic {
 					}
 					try {
 						AmazonLogic amazonLogic = new AmazonLogic();
-						aryBrowserNodeInfo = amazonLogic.getBrowserNode();
+						browseNodeList = amazonLogic.getBrowserNode();
 					}
 					catch (Exception ex) {
 						MessageDlgUtil.ShowErrorMessage(null, "Amazonブラウザノード一覧の取得に失敗しました。（原因：" + ex.Message + "）", "SweetMagic");
@@ -133,7 +133,7 @@ namespace EvroLin.SweetMagic {
 					}
 					try {
 						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.rakuten);
-						aryShopRakutenGenreInfo = sqliteRakutenLogic.getGenreInfo();
+						rakutenGenreInfo = sqliteRakutenLogic.getGenreInfo();
 					}
 					catch (Exception ex) {
 						MessageDlgUtil.ShowErrorMessage(null, "楽天市場のジャンル情報一覧の取得に失敗しました。（原因：" + ex.Message + "）", "SweetMagic");
@@ -142,7 +142,7 @@ namespace EvroLin.SweetMagic {
 					}
 					try {
 						sqliteRakutenLogic = new SQLiteRakutenLogic(SweetMagicQueryType.rakuten_books);
-						aryBooksRakutenGenreInfo = sqliteRakutenLogic.getGenreInfo();
+						booksGenreInfo = sqliteRakutenLogic.getGenreInfo();
 					}
 					catch (Exception ex) {
 						MessageDlgUtil.ShowErrorMessage(null, "楽天ブックスのジャンル情報一覧の取得に失敗しました。（原因：" + ex.Message + "）", "SweetMagic");
@@ -153,7 +153,7 @@ namespace EvroLin.SweetMagic {
 				}
 				// All seven lists must be filled here; both branches above either set them or
 				// return.
-				SweetMagicControl.initialize(optionInfo, arySweetMagicQueryCategory, arySweetMagicContentCategory, arySweetMagicCSVCategory, aryBrowserNodeInfo, aryShopRakutenGenreInfo, aryBooksRakutenGenreInfo);
+				SweetMagicControl.initialize(optionInfo, rootQueryCategory, rootContentCategory, rootCSVCategory, browseNodeList, rakutenGenreInfo, booksGenreInfo);
 				Application.Run(new SweetMagicForm());
 			}
 			finally {

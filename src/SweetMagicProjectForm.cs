@@ -1430,7 +1430,7 @@ namespace EvroLin.SweetMagic
         /// <returns>引数情報の一覧インスタンス</returns>
         private List<SweetMagicArgInfo> createArgList(SweetMagicActionType actionType)
         {
-            // For CSV a fresh list is built on every call. For CONTENTS the form's own
+            // For CSV a fresh list is built on every call. For content the form's own
             // this.argList is returned and appended to, so callers receive and may change the
             // shared list.
             List<SweetMagicArgInfo> argList = null;

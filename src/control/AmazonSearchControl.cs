@@ -243,8 +243,8 @@ namespace EvroLin.SweetMagic.control {
       // 商品ID
       if (txtItemCode.Text.Trim().Length > 0) {
         cond.itemId = txtItemCode.Text.Trim();
-        // When a code is given, validate() guarantees a code type is selected, so NONE only
-        // appears if validation was skipped.
+        // When a code is given, validate() guarantees a code type is selected, so
+        // AmazonItemIdType.none only appears if validation was skipped.
         cond.idType = getIdType();
       }
       // ブラウザノード

@@ -200,10 +200,10 @@ namespace EvroLin.SweetMagic.control
 					break;
 				case BooksItemType.foreign:		//	洋書検索
 					cmbSearchType.SelectedIndex = 4;
-					BooksForeignBookSearchQuery forignBookCond = cond as BooksForeignBookSearchQuery;
-					txtTitle.Text = forignBookCond.title;					//	名称
-					txtItemCode.Text = forignBookCond.isbn;					//	ISBNｺｰﾄﾞ
-					txtLabel.Text = forignBookCond.publisherName;			//	出版社名
+					BooksForeignBookSearchQuery foreignBookCond = cond as BooksForeignBookSearchQuery;
+					txtTitle.Text = foreignBookCond.title;					//	名称
+					txtItemCode.Text = foreignBookCond.isbn;					//	ISBNｺｰﾄﾞ
+					txtLabel.Text = foreignBookCond.publisherName;			//	出版社名
 					break;
 				case BooksItemType.magazine:		//	雑誌検索
 					cmbSearchType.SelectedIndex = 5;
@@ -265,7 +265,7 @@ namespace EvroLin.SweetMagic.control
 		private void setAvailabilityForm(BooksAvailability availability)
 		{
 			// The index order mirrors the cmbAvailability items in the designer and the reverse
-			// mapping in setShareFormInfo. BOOKS_UNSANTIFIED clears the selection with -1. A value
+			// mapping in setShareFormInfo. BooksAvailability.none clears the selection with -1. A value
 			// not listed leaves the current selection unchanged.
 			switch (availability)
 			{
@@ -584,7 +584,7 @@ namespace EvroLin.SweetMagic.control
 			// 検索対象の種別が選択されているかチェック
 			switch (cmbSearchType.SelectedIndex)
 			{
-				// Any index not listed, including -1, leaves the default BOOKS_BOOK.
+				// Any index not listed, including -1, leaves the default BooksItemType.book.
 				// btnGenreId_Click rejects -1 before calling this.
 				case 0:		// 総合検索
 					condType = BooksItemType.total;
@@ -801,7 +801,7 @@ namespace EvroLin.SweetMagic.control
 
 			// 在庫状況の取得
 			int selIdxAvailability = checked(cmbAvailability.SelectedIndex);
-			// Maps combo index to enum, and -1 (nothing chosen) maps to BOOKS_UNSANTIFIED. The
+			// Maps combo index to enum, and -1 (nothing chosen) maps to BooksAvailability.none. The
 			// order must match the designer items and the mappings in setAvailabilityForm,
 			// setSortForm and setCarrierForm. An index not listed leaves the query's own value.
 			switch (selIdxAvailability)
