@@ -388,8 +388,8 @@ namespace EvroLin.SweetMagic
             }
 
             // Nothing moves yet. The buffer only records the node, and a later paste does the
-            // move; 0 marks a cut.
-            this.buffer = new EditHistoryBuffer(selectedNode, 0);
+            // move.
+            this.buffer = new EditHistoryBuffer(selectedNode, EditHistoryBuffer.ORDER_CUT);
         }
 
         /*
@@ -405,7 +405,7 @@ namespace EvroLin.SweetMagic
             }
 
             // A template cut also records the category node it was listed under.
-            this.buffer = new EditHistoryBuffer(selectedNode, this.treeViewCategory.SelectedNode, 0);
+            this.buffer = new EditHistoryBuffer(selectedNode, this.treeViewCategory.SelectedNode, EditHistoryBuffer.ORDER_CUT);
         }
 
         /*
@@ -425,8 +425,8 @@ namespace EvroLin.SweetMagic
                 return;
             }
 
-            // 1 marks a copy. The clone is made only when pasting.
-            this.buffer = new EditHistoryBuffer(selectedNode, 1);
+            // The clone is made only when pasting.
+            this.buffer = new EditHistoryBuffer(selectedNode, EditHistoryBuffer.ORDER_COPY);
         }
 
         /*
@@ -442,7 +442,7 @@ namespace EvroLin.SweetMagic
             }
             // As with a template cut, the category node the template was listed under is recorded
             // with it.
-            this.buffer = new EditHistoryBuffer(selectedNode, this.treeViewCategory.SelectedNode, 1);
+            this.buffer = new EditHistoryBuffer(selectedNode, this.treeViewCategory.SelectedNode, EditHistoryBuffer.ORDER_COPY);
         }
 
         /*
@@ -684,10 +684,9 @@ namespace EvroLin.SweetMagic
 
             // This dispatches on what was put in the buffer, not on which menu was used, so a
             // template can be pasted from the category menu and a category from the template menu.
-            // TargetType 0 is a category and 1 is a template; OrderType 0 is cut and 1 is copy.
             switch (buffer.TargetType)
             {
-                case 0:
+                case EditHistoryBuffer.TYPE_CATEGORY:
                     SweetMagicQueryCategory paste = (SweetMagicQueryCategory)buffer.Target.Tag;
                     // Refuses a paste into the category that already holds the source. For a cut
                     // this would be a move onto the same place, and for a copy it would give two
@@ -701,14 +700,14 @@ namespace EvroLin.SweetMagic
                     // For a copy, the clone is made here, at paste time, so changes made to the
                     // source between copy and paste are carried into the copy. The checks below
                     // then work on the clone, while a cut keeps working on the original object.
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         paste = paste.clone();
                     }
 
                     // Stops a category from being pasted into itself, or moved into one of its own
                     // subcategories.
-                    if (targetNode == buffer.Target || (buffer.OrderType == 0 && isDescendantNode(targetNode, buffer.Target)))
+                    if (targetNode == buffer.Target || (buffer.OrderType == EditHistoryBuffer.ORDER_CUT && isDescendantNode(targetNode, buffer.Target)))
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "コピーもしくは切り取り先のカテゴリに貼りつけることはできません。");
                         return;
@@ -723,7 +722,7 @@ namespace EvroLin.SweetMagic
                     }
 
                     logic = new SQLiteQueryCategoryLogic();
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         try
                         {
@@ -747,7 +746,7 @@ namespace EvroLin.SweetMagic
                             return;
                         }
                     }
-                    else if (buffer.OrderType == 0)
+                    else if (buffer.OrderType == EditHistoryBuffer.ORDER_CUT)
                     {
                         // The old parent is kept so the parent reference can be put back if the
                         // database update throws.
@@ -788,7 +787,7 @@ namespace EvroLin.SweetMagic
                     // above returns before this line, so the buffer survives those.
                     buffer.Terminate = true;
                     break;
-                case 1:
+                case EditHistoryBuffer.TYPE_TEMPLATE:
                     SweetMagicQueryTemplate template = (SweetMagicQueryTemplate)buffer.Target.Tag;
 
                     if (category.templates.Contains(template))
@@ -804,13 +803,13 @@ namespace EvroLin.SweetMagic
                         template.loadFromFile();
                     }
 
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         template = template.clone();
                     }
 
                     SQLiteQueryTemplateLogic templateLogic = new SQLiteQueryTemplateLogic();
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         try
                         {
@@ -834,7 +833,7 @@ namespace EvroLin.SweetMagic
                         }
 
                     }
-                    else if (buffer.OrderType == 0)
+                    else if (buffer.OrderType == EditHistoryBuffer.ORDER_CUT)
                     {
                         // The source category is kept so the template's category can be put back
                         // if update throws.
@@ -911,7 +910,7 @@ namespace EvroLin.SweetMagic
 
             switch (buffer.TargetType)
             {
-                case 0:
+                case EditHistoryBuffer.TYPE_CATEGORY:
                     SweetMagicCSVCategory paste = (SweetMagicCSVCategory)buffer.Target.Tag;
                     if (category.children.Contains(paste))
                     {
@@ -919,12 +918,12 @@ namespace EvroLin.SweetMagic
                         return;
                     }
 
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         paste = paste.clone();
                     }
 
-                    if (targetNode == buffer.Target || (buffer.OrderType == 0 && isDescendantNode(targetNode, buffer.Target)))
+                    if (targetNode == buffer.Target || (buffer.OrderType == EditHistoryBuffer.ORDER_CUT && isDescendantNode(targetNode, buffer.Target)))
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "コピーもしくは切り取り先のカテゴリに貼りつけることはできません。");
                         return;
@@ -937,7 +936,7 @@ namespace EvroLin.SweetMagic
                     }
 
                     logic = new SQLiteCSVCategoryLogic();
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         try
                         {
@@ -956,7 +955,7 @@ namespace EvroLin.SweetMagic
                             return;
                         }
                     }
-                    else if (buffer.OrderType == 0)
+                    else if (buffer.OrderType == EditHistoryBuffer.ORDER_CUT)
                     {
                         SweetMagicCSVCategory parent = paste.parentCategory;
                         try
@@ -988,7 +987,7 @@ namespace EvroLin.SweetMagic
 
                     buffer.Terminate = true;
                     break;
-                case 1:
+                case EditHistoryBuffer.TYPE_TEMPLATE:
                     SweetMagicCSVTemplate template = (SweetMagicCSVTemplate)buffer.Target.Tag;
 
                     if (category.templates.Contains(template))
@@ -1002,13 +1001,13 @@ namespace EvroLin.SweetMagic
                         template.loadFromFile();
                     }
 
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         template = template.clone();
                     }
 
                     SQLiteCSVTemplateLogic templateLogic = new SQLiteCSVTemplateLogic();
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         try
                         {
@@ -1028,7 +1027,7 @@ namespace EvroLin.SweetMagic
                         }
 
                     }
-                    else if (buffer.OrderType == 0)
+                    else if (buffer.OrderType == EditHistoryBuffer.ORDER_CUT)
                     {
                         SweetMagicCSVCategory parent = template.category;
                         try
@@ -1085,7 +1084,7 @@ namespace EvroLin.SweetMagic
 
             switch (buffer.TargetType)
             {
-                case 0:
+                case EditHistoryBuffer.TYPE_CATEGORY:
                     SweetMagicContentCategory paste = (SweetMagicContentCategory)buffer.Target.Tag;
                     if (category.children.Contains(paste))
                     {
@@ -1093,12 +1092,12 @@ namespace EvroLin.SweetMagic
                         return;
                     }
 
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         paste = paste.clone();
                     }
 
-                    if (targetNode == buffer.Target || (buffer.OrderType == 0 && isDescendantNode(targetNode, buffer.Target)))
+                    if (targetNode == buffer.Target || (buffer.OrderType == EditHistoryBuffer.ORDER_CUT && isDescendantNode(targetNode, buffer.Target)))
                     {
                         MessageDlgUtil.ShowErrorMessage(this, "コピーもしくは切り取り先のカテゴリに貼りつけることはできません。");
                         return;
@@ -1111,7 +1110,7 @@ namespace EvroLin.SweetMagic
                     }
 
                     logic = new SQLiteContentCategoryLogic();
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         try
                         {
@@ -1130,7 +1129,7 @@ namespace EvroLin.SweetMagic
                             return;
                         }
                     }
-                    else if (buffer.OrderType == 0)
+                    else if (buffer.OrderType == EditHistoryBuffer.ORDER_CUT)
                     {
                         SweetMagicContentCategory parent = paste.parentCategory;
                         try
@@ -1162,7 +1161,7 @@ namespace EvroLin.SweetMagic
 
                     buffer.Terminate = true;
                     break;
-                case 1:
+                case EditHistoryBuffer.TYPE_TEMPLATE:
                     SweetMagicContentTemplate template = (SweetMagicContentTemplate)buffer.Target.Tag;
 
                     if (category.templates.Contains(template))
@@ -1176,13 +1175,13 @@ namespace EvroLin.SweetMagic
                         template.loadFromFile();
                     }
 
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         template = template.clone();
                     }
 
                     SQLiteContentTemplateLogic templateLogic = new SQLiteContentTemplateLogic();
-                    if (buffer.OrderType == 1)
+                    if (buffer.OrderType == EditHistoryBuffer.ORDER_COPY)
                     {
                         try
                         {
@@ -1202,7 +1201,7 @@ namespace EvroLin.SweetMagic
                         }
 
                     }
-                    else if (buffer.OrderType == 0)
+                    else if (buffer.OrderType == EditHistoryBuffer.ORDER_CUT)
                     {
                         SweetMagicContentCategory parent = template.category;
                         try
