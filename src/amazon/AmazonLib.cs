@@ -1648,11 +1648,11 @@ namespace EvroLin.SweetMagic.amazon
                     throw new SweetMagicException(validateResult);
                 }
             }
-            if (query.minPage < 1 || query.minPage > 10)
+            if (query.minPage < 1 || query.minPage > AmazonConstants.maxPage)
             {
                 throw new SweetMagicException("取得ページの値が不正です。");
             }
-            if (query.maxPage < 1 || query.maxPage > 10)
+            if (query.maxPage < 1 || query.maxPage > AmazonConstants.maxPage)
             {
                 throw new SweetMagicException("取得ページの値が不正です。");
             }

@@ -115,12 +115,12 @@ namespace EvroLin.SweetMagic.control {
           return false;
         }
       }
-      if (numMinPage.Value < 1 || numMinPage.Value > 10) {
+      if (numMinPage.Value < 1 || numMinPage.Value > AmazonConstants.maxPage) {
         MessageDlgUtil.ShowErrorMessage(this, "取得ページの値が不正です。");
         numMinPage.Focus();
         return false;
       }
-      if (numMaxPage.Value < 1 || numMaxPage.Value > 10) {
+      if (numMaxPage.Value < 1 || numMaxPage.Value > AmazonConstants.maxPage) {
         MessageDlgUtil.ShowErrorMessage(this, "取得ページの値が不正です。");
         numMaxPage.Focus();
         return false;

@@ -118,7 +118,7 @@ namespace EvroLin.SweetMagic.control
 			}
 
 			// 取得件数のチェック
-			if (numCount.Value < 1 || numCount.Value > 30)
+			if (numCount.Value < 1 || numCount.Value > RakutenBooksConstants.maxCount)
 			{
 				MessageDlgUtil.ShowErrorMessage(this, "取得件数の値が不正です。");
 				numCount.Focus();
@@ -126,7 +126,7 @@ namespace EvroLin.SweetMagic.control
 			}
 
 			// 開始ページのチェック
-			if (numMinPage.Value < 1 || numMinPage.Value > 100)
+			if (numMinPage.Value < 1 || numMinPage.Value > RakutenBooksConstants.maxPage)
 			{
 				MessageDlgUtil.ShowErrorMessage(this, "取得ページの値が不正です。");
 				numMinPage.Focus();
@@ -134,7 +134,7 @@ namespace EvroLin.SweetMagic.control
 			}
 
 			// 最終ページのチェック
-			if (numMaxPage.Value < 1 || numMaxPage.Value > 100)
+			if (numMaxPage.Value < 1 || numMaxPage.Value > RakutenBooksConstants.maxPage)
 			{
 				MessageDlgUtil.ShowErrorMessage(this, "取得ページの値が不正です。");
 				numMaxPage.Focus();

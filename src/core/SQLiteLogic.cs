@@ -635,7 +635,7 @@ namespace EvroLin.SweetMagic.core
 					counter = reader.GetInt32(1);
 					// Counter wraps back to 1 after 99999, so issued numbers stay within 1..99999
 					// and may repeat once the range is used up.
-					if (counter >= 99999) {
+					if (counter >= SQLiteConstants.max_counter) {
 						counter = 1;
 					} else {
 						counter++;

@@ -362,7 +362,7 @@ namespace EvroLin.SweetMagic.rakuten
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30702)");
                 }
-                if (query.minPage < 1 || query.minPage > 100)
+                if (query.minPage < 1 || query.minPage > RakutenBooksConstants.maxPage)
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30703)");
                 }
@@ -382,7 +382,7 @@ namespace EvroLin.SweetMagic.rakuten
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30802)");
                 }
-                if (query.maxPage < 1 || query.maxPage > 100)
+                if (query.maxPage < 1 || query.maxPage > RakutenBooksConstants.maxPage)
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30803)");
                 }
@@ -401,7 +401,7 @@ namespace EvroLin.SweetMagic.rakuten
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30902)");
                 }
-                if (query.count < 1 || query.count > 30)
+                if (query.count < 1 || query.count > RakutenBooksConstants.maxCount)
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30903)");
                 }
@@ -551,7 +551,7 @@ namespace EvroLin.SweetMagic.rakuten
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30702)");
                 }
-                if (query.minPage < 1 || query.minPage > 100)
+                if (query.minPage < 1 || query.minPage > RakutenBooksConstants.maxPage)
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30703)");
                 }
@@ -576,7 +576,7 @@ namespace EvroLin.SweetMagic.rakuten
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30802)");
                 }
-                if (query.maxPage < 1 || query.maxPage > 100)
+                if (query.maxPage < 1 || query.maxPage > RakutenBooksConstants.maxPage)
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30803)");
                 }
@@ -601,7 +601,7 @@ namespace EvroLin.SweetMagic.rakuten
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30902)");
                 }
-                if (query.count < 1 || query.count > 30)
+                if (query.count < 1 || query.count > RakutenBooksConstants.maxCount)
                 {
                     throw new SweetMagicException("楽天ブックスクエリーファイルエラー(code:30903)");
                 }
