@@ -161,9 +161,9 @@ namespace EvroLin.SweetMagic
 
                 SweetMagicQuery query = temp.query.clone();
                 bool nameResult = true;
-                foreach (ListViewItem item2 in this.lstQueryList.Items)
+                foreach (ListViewItem queryItem in this.lstQueryList.Items)
                 {
-                    SweetMagicQuery target = (SweetMagicQuery)item2.Tag;
+                    SweetMagicQuery target = (SweetMagicQuery)queryItem.Tag;
                     if (target.queryName.Equals(query.queryName))
                     {
                         nameResult = false;
@@ -305,9 +305,9 @@ namespace EvroLin.SweetMagic
             // Names are compared across all rows with no exclusion, because a query being added is
             // not in the list yet.
             bool result = true;
-            foreach (ListViewItem item2 in this.lstQueryList.Items)
+            foreach (ListViewItem queryItem in this.lstQueryList.Items)
             {
-                SweetMagicQuery target = (SweetMagicQuery)item2.Tag;
+                SweetMagicQuery target = (SweetMagicQuery)queryItem.Tag;
                 if (target.queryName.Equals(condition.queryName))
                 {
                     result = false;
@@ -498,9 +498,9 @@ namespace EvroLin.SweetMagic
             // The row whose query is the same instance as the dialog's condition is skipped, which
             // keeps the query under edit out of its own duplicate-name check. Names are compared
             // with string.Equals, which is case-sensitive.
-            foreach (ListViewItem item2 in this.lstQueryList.Items)
+            foreach (ListViewItem queryItem in this.lstQueryList.Items)
             {
-                SweetMagicQuery exec = (SweetMagicQuery)item2.Tag;
+                SweetMagicQuery exec = (SweetMagicQuery)queryItem.Tag;
                 if (exec != target)
                 {
                     if (exec.queryName.Equals(condition.queryName))
@@ -522,9 +522,9 @@ namespace EvroLin.SweetMagic
             // Collects the names of every action with an argument linked to this query, joined
             // with commas for the message. An action can appear more than once if several of its
             // arguments link to the query.
-            foreach (ListViewItem item2 in this.lstActionList.Items)
+            foreach (ListViewItem actionItem in this.lstActionList.Items)
             {
-                SweetMagicAction action = (SweetMagicAction)item2.Tag;
+                SweetMagicAction action = (SweetMagicAction)actionItem.Tag;
                 List<SweetMagicArgInfo> argList = null;
                 string actionName = null;
                 switch (action.actionType)
@@ -704,9 +704,9 @@ namespace EvroLin.SweetMagic
                     this.lstQueryList.Items.Remove(item);
                     this.argList.RemoveAt(index);
 
-                    foreach (ListViewItem item2 in this.lstActionList.Items)
+                    foreach (ListViewItem actionItem in this.lstActionList.Items)
                     {
-                        SweetMagicAction action = (SweetMagicAction)item2.Tag;
+                        SweetMagicAction action = (SweetMagicAction)actionItem.Tag;
                         switch (action.actionType)
                         {
                             case SweetMagicActionType.csv:
@@ -982,9 +982,9 @@ namespace EvroLin.SweetMagic
             // reference.
             string message = null;
 
-            foreach (ListViewItem item2 in this.lstActionList.Items)
+            foreach (ListViewItem actionItem in this.lstActionList.Items)
             {
-                SweetMagicAction action = (SweetMagicAction)item2.Tag;
+                SweetMagicAction action = (SweetMagicAction)actionItem.Tag;
                 if (action != exceptAction)
                 {
                     switch (action.actionType)

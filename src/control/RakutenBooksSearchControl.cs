@@ -559,11 +559,11 @@ namespace EvroLin.SweetMagic.control
 			}
 
 			retCond.genreInfo = selectGenreInfo;
-			// These controls are bounded to 1..30 and 1..100, well within int, so the checked
-			// conversion cannot overflow.
-			retCond.count = checked((int)numCount.Value);			// 1リクエストあたり取得件数
-			retCond.minPage = checked((int)numMinPage.Value);		// 取得開始ページ
-			retCond.maxPage = checked((int)numMaxPage.Value);		// 取得最終ページ
+			// These controls are bounded to 1..30 and 1..100, well within int, so the conversion
+			// cannot overflow.
+			retCond.count = (int)numCount.Value;			// 1リクエストあたり取得件数
+			retCond.minPage = (int)numMinPage.Value;		// 取得開始ページ
+			retCond.maxPage = (int)numMaxPage.Value;		// 取得最終ページ
 
 			return retCond;
 		}
@@ -800,7 +800,7 @@ namespace EvroLin.SweetMagic.control
 			cond.genreInfo = selectGenreInfo;							// ジャンル情報
 
 			// 在庫状況の取得
-			int selIdxAvailability = checked(cmbAvailability.SelectedIndex);
+			int selIdxAvailability = cmbAvailability.SelectedIndex;
 			// Maps combo index to enum, and -1 (nothing chosen) maps to BooksAvailability.none. The
 			// order must match the designer items and the mappings in setAvailabilityForm,
 			// setSortForm and setCarrierForm. An index not listed leaves the query's own value.
@@ -833,7 +833,7 @@ namespace EvroLin.SweetMagic.control
 			}
 
 			// ソート条件を取得 
-			int selIdxSortType = checked(cmbSortType.SelectedIndex);
+			int selIdxSortType = cmbSortType.SelectedIndex;
 			switch (selIdxSortType)
 			{
 				case -1:
@@ -866,7 +866,7 @@ namespace EvroLin.SweetMagic.control
 			}
 
 			// キャリア条件を取得 
-			int selIdxCarrier = checked(cmbCarrier.SelectedIndex);
+			int selIdxCarrier = cmbCarrier.SelectedIndex;
 			switch (selIdxCarrier)
 			{
 				case -1:
