@@ -68,8 +68,8 @@ namespace EvroLin.SweetMagic.core
                     }
 
                     // Any nonzero BROWSE_FLAG counts as browsing; only 0 means off.
-                    int flag = rdr.GetInt32(4);
-                    if (flag == 0)
+                    int browseFlag = rdr.GetInt32(4);
+                    if (browseFlag == 0)
                     {
                         browserNode.isBrowsing = false;
                     }
@@ -242,8 +242,8 @@ namespace EvroLin.SweetMagic.core
                         info.ancestorNodeId = rdr.GetString(3);
                     }
 
-                    int flag = rdr.GetInt32(4);
-                    if (flag == 0)
+                    int browseFlag = rdr.GetInt32(4);
+                    if (browseFlag == 0)
                     {
                         info.isBrowsing = false;
                     }

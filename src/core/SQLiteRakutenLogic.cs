@@ -95,10 +95,10 @@ namespace EvroLin.SweetMagic.core
                         wrk.parentGenreId = dataReader.GetString(2);
                     }
                     wrk.genreLevel = dataReader.GetInt32(3);
-                    int tmp = dataReader.GetInt32(4);
+                    int browseFlag = dataReader.GetInt32(4);
                     // BROWSE_FLAG is stored as an integer. Zero means false and any other value
                     // means true, which matches the 1/0 written by the insert and update code.
-                    if (tmp == 0)
+                    if (browseFlag == 0)
                     {
                         wrk.isBrowsing = false;
                     }

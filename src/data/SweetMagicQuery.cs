@@ -151,10 +151,10 @@ namespace EvroLin.SweetMagic.data {
 
                     break;
             case SweetMagicQueryType.rakuten_books:
-                    RakutenApiAuthInfo rkAuth1 = optionInfo.rakuten.createAuthInfo();
+                    RakutenApiAuthInfo rkAuthBooks = optionInfo.rakuten.createAuthInfo();
                     // The books API is picked from condType, so the saved child elements follow
                     // that book type.
-                    RakutenBooksApi rkApiBooks = RakutenBooksApi.getApi(booksCondition.condType, rkAuth1);
+                    RakutenBooksApi rkApiBooks = RakutenBooksApi.getApi(booksCondition.condType, rkAuthBooks);
 
                     writer.WriteAttributeString("type", "rakutenbooks");
                     // The searchType string written here must be one that getRakutenBooksItemType
