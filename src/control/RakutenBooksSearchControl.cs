@@ -39,9 +39,9 @@ namespace EvroLin.SweetMagic.control
 		/// <returns>true:入力データ正常、false:入力データ異常</returns>
 		public bool validate()
 		{
-			// Inputs are trimmed, so whitespace-only entries count as empty. Each search type
-			// needs at least one of its own fields or a selected genre, and a genre alone is
-			// enough. On failure it shows a message, moves focus and returns false.
+			// Inputs are trimmed, so whitespace-only entries count as empty. A search type must be
+			// selected, and each needs at least one of its own fields or a selected genre; a genre
+			// alone is enough. On failure it shows a message, moves focus and returns false.
 			string isbnjan, title, artist, label, shopCode;
 			isbnjan = txtItemCode.Text.Trim();			// ISBNJANコード
 			title = txtTitle.Text.Trim();				// タイトル
@@ -115,6 +115,10 @@ namespace EvroLin.SweetMagic.control
 						return false;
 					}
 					break;
+				default:	// 検索種別が未選択
+					MessageDlgUtil.ShowErrorMessage(this, "検索種別を選択してください。");
+					cmbSearchType.Focus();
+					return false;
 			}
 
 			// 取得件数のチェック

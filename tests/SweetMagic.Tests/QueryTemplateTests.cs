@@ -129,6 +129,12 @@ namespace SweetMagic.Tests
             Assert.Equal(DialogResult.None, rakuten.DialogResult);
             Assert.Contains("キーワード", message);
 
+            RakutenBooksSearchForm books = new RakutenBooksSearchForm();
+            FormDriver.SetText(books, "txtQueryName", "q");
+            FormDriver.WithDialogs(() => FormDriver.ClickOK(books, "btnOK_Click"), box => message = FormDriver.AnswerMessageBox(box));
+            Assert.Equal(DialogResult.None, books.DialogResult);
+            Assert.Contains("検索種別", message);
+
             AmazonSearchForm amazon = new AmazonSearchForm();
             FormDriver.SetText(amazon, "txtQueryName", "q");
             FillSearch(amazon, 0, "Magic");
