@@ -498,8 +498,8 @@ namespace EvroLin.SweetMagic.amazon
         }
         /// <summary>
         /// Sends the request and parses the items into searchResult, appending to whatever it
-        /// already holds. Network and HTTP errors are passed up to the caller, which is what lets
-        /// the paging loop catch the 503 case.
+        /// already holds, and returns how many items the page added. Network and HTTP errors are
+        /// passed up to the caller, which is what lets the paging loop catch the 503 case.
         /// </summary>
         private int itemSearch(string url, AmazonSearchResult searchResult) 
         {
@@ -516,7 +516,9 @@ namespace EvroLin.SweetMagic.amazon
                 string xml = respStreamReader.ReadToEnd();
 
                 AmazonXmlParse xmlParse = new AmazonXmlParse();
+                int count = searchResult.resultList.Count;
                 xmlParse.parseItemData(xml, searchResult);
+                result = searchResult.resultList.Count - count;
             }
             finally
             {

@@ -56,6 +56,7 @@ namespace SweetMagic.Tests
             List<int> sorted = new List<int>(prices);
             sorted.Sort();
             Assert.Equal(sorted, prices);
+            Assert.Equal(25, Amazon().search("Magic", "Books", null, 3).Count);
         }
 
         [Fact]
