@@ -22,6 +22,7 @@ namespace SweetMagic.Tests
             project.projectName = "P";
             project.fileName = Path.Combine(TestEnv.TempDir(), "p.swmp");
             project.queryList.Add(TestEnv.AmazonQuery("amazon", "green tea"));
+            project.queryList[0].amazonCondition.browserNode = SweetMagicControl.getInstance().browseNodeList.Find(n => n.browserNodeName == "Video");
             project.queryList.Add(TestEnv.RakutenQuery("ranking", RakutenSearchType.rankingSearch));
 
             SweetMagicContentInfo content = new SweetMagicContentInfo();
@@ -50,6 +51,7 @@ namespace SweetMagic.Tests
             Assert.Equal("P", loaded.projectName);
             Assert.Equal(2, loaded.queryList.Count);
             Assert.Equal("green tea", loaded.queryList[0].amazonCondition.keywords);
+            Assert.Equal("Video", loaded.queryList[0].amazonCondition.browserNode.browserNodeName);
             Assert.Equal(RakutenSearchType.rankingSearch, loaded.queryList[1].rakutenCondition.searchType);
 
             SweetMagicContentInfo loadedContent = loaded.actionList[0].contents;
