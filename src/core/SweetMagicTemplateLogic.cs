@@ -155,9 +155,8 @@ namespace EvroLin.SweetMagic.core
                         case RakutenSearchType.itemSearch:
                             memberInfo = getMemberInfo(argInfo.name, typeof(RakutenItemInfo));
                             break;
-                        // Ranking uses the same item type here as an item search.
                         case RakutenSearchType.rankingSearch:
-                            memberInfo = getMemberInfo(argInfo.name, typeof(RakutenItemInfo));
+                            memberInfo = getMemberInfo(argInfo.name, typeof(RankingItemInfo));
                             break;
                     }
                     break;

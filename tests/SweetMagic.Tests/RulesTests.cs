@@ -168,6 +168,9 @@ namespace SweetMagic.Tests
             RankingItemInfo ranked = Assert.IsType<RankingItemInfo>(result.items[0]);
             Assert.Equal(1, ranked.rank);
             Assert.Equal(4.0, ranked.reviewAverage);
+            SweetMagicArgInfo arg = new SweetMagicTemplateLogic().createArgList(
+                new List<SweetMagicQuery> { TestEnv.RakutenQuery("r", RakutenSearchType.rankingSearch) }, SweetMagicActionType.csv)[0];
+            Assert.NotNull(TestEnv.Member(arg, "rank"));
         }
     }
 }
