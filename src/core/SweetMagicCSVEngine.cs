@@ -47,18 +47,15 @@ namespace EvroLin.SweetMagic.core
                         {
                             lineBuilder.Append(",");
                         }
-                        if (csvDefine.isDoubleQuot)
+                        if (csvDefine.isDoubleQuot || isQuoteNeeded(member.caption))
                         {
-                            lineBuilder.Append('"').Append(member.caption).Append('"');
+                            lineBuilder.Append('"').Append(member.caption.Replace("\"", "\"\"")).Append('"');
                         }
                         else
                         {
                             lineBuilder.Append(member.caption);
                         }
                     }
-                    // Captions and values are not escaped. A comma or a double quote inside a
-                    // caption or value shifts or breaks the columns, even when isDoubleQuot is
-                    // set.
                     TextWriter.Synchronized(writer).WriteLine(lineBuilder.ToString());
                 }
                 createCSVData(writer);
@@ -282,9 +279,9 @@ namespace EvroLin.SweetMagic.core
                     }
                     else
                     {
-                        if (csvDefine.isDoubleQuot)
+                        if (csvDefine.isDoubleQuot || isQuoteNeeded(val.ToString()))
                         {
-                            lineBuilder.Append('"').Append(val.ToString()).Append('"');
+                            lineBuilder.Append('"').Append(val.ToString().Replace("\"", "\"\"")).Append('"');
                         }
                         else
                         {
@@ -294,6 +291,14 @@ namespace EvroLin.SweetMagic.core
                 }
                 writer.WriteLine(lineBuilder.ToString());
             }
+        }
+        /// <summary>
+        /// A caption or value holding a comma, a double quote or a line break is quoted, with its
+        /// double quotes doubled, even when isDoubleQuot is off, so the columns stay in place.
+        /// </summary>
+        private static bool isQuoteNeeded(string value)
+        {
+            return value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0;
         }
     }
 }

@@ -60,10 +60,10 @@ namespace SweetMagic.Tests
 
             new SweetMagicCSVEngine().run(csv, new List<SweetMagicSearchResult> {
                 TestEnv.AmazonResult("A1", "B2", "C3"),
-                TestEnv.RakutenResult("C3", "Cup", 300, "X9", "Pot", 900, "A1", "Tea", 100) });
+                TestEnv.RakutenResult("C3", "Cup, \"big\"", 300, "X9", "Pot", 900, "A1", "Tea", 100) });
 
             string[] lines = File.ReadAllLines(csv.fileName);
-            Assert.Equal(new[] { "itemName,asin,itemPrice", "Tea,A1,100", "Cup,C3,300" }, lines);
+            Assert.Equal(new[] { "itemName,asin,itemPrice", "Tea,A1,100", "\"Cup, \"\"big\"\"\",C3,300" }, lines);
         }
     }
 }
