@@ -783,6 +783,15 @@ namespace EvroLin.SweetMagic.core
                 {
                     returnValue = new SWVariant(objProp, objProp.GetType());
                 }
+                // An index after the last property, as in "a.b[1]", reads that element.
+                if (paramToken.arrayElementToken != null)
+                {
+                    if (objProp == null)
+                    {
+                        throw new SweetMagicException("実行時エラー：nullの配列要素を取得できません。");
+                    }
+                    returnValue = getArrayElementValue(paramToken, returnValue);
+                }
             }
             return returnValue;
         }

@@ -27,14 +27,18 @@ namespace SweetMagic.Tests
                 "<swt:for var=\"it\" items=\"items.resultList\" index=\"i\">\n" +
                 "<swt:set var=\"n\" value=\"{{n + 1}}\"/>\n" +
                 "<a href=\"{{it.asin}}\">{{i}}</a>\n" +
+                "{{it.actors[1]}}\n" +
                 "={{i * 10 + n}}\n" +
                 "</swt:for>\n" +
                 "<swt:if test=\"n == 2\">two</swt:if>\n" +
                 "{{(n + 1) * 2}}";
 
-            new SweetMagicContentEngine(content, project, new List<SweetMagicSearchResult> { TestEnv.AmazonResult("A1", "B2") }).run();
+            SweetMagicSearchResult found = TestEnv.AmazonResult("A1", "B2");
+            found.amazonSearchResult.resultList[0].actors.AddRange(new[] { "Ann", "Bob" });
+            found.amazonSearchResult.resultList[1].actors.AddRange(new[] { "Cy", "Dee" });
+            new SweetMagicContentEngine(content, project, new List<SweetMagicSearchResult> { found }).run();
 
-            Assert.Equal("<a href=\"A1\">0</a>\n=1\n<a href=\"B2\">1</a>\n=12\ntwo6", TestEnv.ReadUtf8(content.fileName));
+            Assert.Equal("<a href=\"A1\">0</a>\nBob\n=1\n<a href=\"B2\">1</a>\nDee\n=12\ntwo6", TestEnv.ReadUtf8(content.fileName));
         }
 
         [Fact]
