@@ -279,13 +279,14 @@ namespace EvroLin.SweetMagic.core
                     }
                     else
                     {
-                        if (csvDefine.isDoubleQuot || isQuoteNeeded(val.ToString()))
+                        string text = val.ToString();
+                        if (csvDefine.isDoubleQuot || isQuoteNeeded(text))
                         {
-                            lineBuilder.Append('"').Append(val.ToString().Replace("\"", "\"\"")).Append('"');
+                            lineBuilder.Append('"').Append(text.Replace("\"", "\"\"")).Append('"');
                         }
                         else
                         {
-                            lineBuilder.Append(val.ToString());
+                            lineBuilder.Append(text);
                         }
                     }
                 }
